@@ -1,0 +1,869 @@
+using System;
+using System.Windows.Forms;
+using BenfordSoundTester;
+using System.IO;
+
+internal partial class Module1
+{
+  static unsafe uint _Strxfrm(SByte* _string1, SByte* _end1, SByte* _string2, SByte* _end2, _Collvec* ploc)
+  {
+    uint c, e, p;
+    int s;
+    uint t;
+    uint x = (uint) (_end1 - _string1);
+    c = (uint) (_end2 - _string2);
+    t = uint.MaxValue;
+    if (ploc == null)
+    {
+      p = ___lc_handle_func()[1];
+      e = (uint) ___lc_collate_cp_func();
+    }
+    else
+    {
+      p = ploc->_Hand;
+      e = ploc->_Page;
+    }
+    if (p == 0u && e == 0u)
+    {
+      if (c <= x)
+        memcpy(_string1, _string2, c);
+      t = c;
+    }
+    else
+    {
+      s = __crtLCMapStringA(null, p, 1024u, _string2, (Int32) c, null, 0, (Int32) e, 1);
+      if (0 != s)
+      {
+        t = (UInt32) s;
+        if (s <= (Int32) x)
+          __crtLCMapStringA(null, p, 1024u, _string2, (Int32) c, _string1, (Int32) x, (Int32) e, 1);
+      }
+    }
+    return t;
+  }
+
+  static void hks()
+  {
+    cmz = vc_attributes.YesNoMaybe.Yes;
+  }
+
+  static void hkt()
+  {
+    cmx = vc_attributes.YesNoMaybe.No;
+  }
+
+  static void hku()
+  {
+    cmv = vc_attributes.YesNoMaybe.Maybe;
+  }
+
+  static void hkv()
+  {
+    cmt = vc_attributes.AccessType.NoAccess;
+  }
+
+  static void hkw()
+  {
+    cmr = vc_attributes.AccessType.Read;
+  }
+
+  static void hkx()
+  {
+    cmp = vc_attributes.AccessType.Write;
+  }
+
+  static void hky()
+  {
+    cmn = vc_attributes.AccessType.ReadWrite;
+  }
+
+  static unsafe void* @new(uint __unnamed000, void* _Where)
+  {
+    void* @this = _Where;
+    return @this;
+  }
+
+  static unsafe void delete(void* @this, void* p1)
+  {
+  }
+
+  static unsafe std._Aux_cont* hla(std._Aux_cont* @this, std._Container_base_aux* _Pcont)
+  {
+    @this->_Myptr = _Pcont;
+    return @this;
+  }
+
+  static unsafe std._Container_base_aux* hlb(std._Aux_cont* @this)
+  {
+    std._Container_base_aux* p1 = @this->_Myptr;
+    return p1;
+  }
+
+  static unsafe std._Container_base_aux* csv(std._Container_base_aux* p0)
+  {
+    return p0;
+  }
+
+  static unsafe void hlc(std._Container_base_aux* @this)
+  {
+  }
+
+  static unsafe std._Iterator_base_aux* hld(std._Iterator_base_aux* @this)
+  {
+    @this->_Mycont = null;
+    return @this;
+  }
+
+  static unsafe void hle(std._Iterator_base_aux* @this, std._Container_base_aux* _Pcont)
+  {
+    @this->_Mycont = _Pcont->_Myownedaux;
+  }
+
+  [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+  static unsafe bool hlg(std._Iterator_base_aux* @this, std._Iterator_base_aux* _Other)
+  {
+    int p1;
+    p1 = (@this->_Mycont == _Other->_Mycont) ? 1 : 0;
+    return p1 != 0;
+  }
+
+  [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+  static unsafe bool hlh(std._Iterator_base_aux* @this)
+  {
+    int p1;
+    p1 = (@this->_Mycont != null) ? 1 : 0;
+    return p1 != 0;
+  }
+
+  static void hmg()
+  {
+    cmj = System.Double.PositiveInfinity;
+  }
+
+  static double sqrtl(double _X)
+  {
+    double p1 = icl(_X);
+    return p1;
+  }
+
+  static void hmh()
+  {
+    cmh = cmj;
+  }
+
+  static double pow(double _X, int _Y)
+  {
+    double p1;
+    p1 = hqi(_X, _Y);
+    return p1;
+  }
+
+  static double sqrt(double _X)
+  {
+    double p1;
+    p1 = sqrtl(_X);
+    return p1;
+  }
+
+  static unsafe void hmk(std.tr1.bad_weak_ptr* @this)
+  {
+    cru((std.exception*) @this);
+  }
+
+  static unsafe void* hmm(std.tr1._Ref_count_base* @this, type_info* p1)
+  {
+    void* p2 = (void*) 0;
+    return p2;
+  }
+
+  static void hmo()
+  {
+    cmf = 32;
+  }
+
+  static unsafe void hmq(duza_tablica* @this)
+  {
+    fclose(@this->taxeta);
+    cqo(@this->wybrane_dane);
+    remove(@this->nazwa_pliku_tymc_tym);
+  }
+
+  static unsafe void hmt(duza_tablica* @this, double* blok, int nr_bloku, int brozmiar)
+  {
+    if (0 == fseek(@this->taxeta, nr_bloku * brozmiar * 8, 0))
+      hmu(@this);
+    if (0 == fwrite(blok, 8u, (UInt32) brozmiar, @this->taxeta))
+      hmu(@this);
+    if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
+      hmu(@this);
+    if (0 == fread(@this->wybrane_dane, 8u, (UInt32) @this->l_el, @this->taxeta))
+      hmu(@this);
+  }
+
+  static unsafe void hmu(duza_tablica* @this)
+  {
+  }
+
+  static unsafe void hmw(duza_tablicachar* @this)
+  {
+    fclose(@this->taxeta);
+    cqo(@this->wybrane_dane);
+    remove(@this->nazwa_pliku_tymc_tym);
+  }
+
+  static unsafe void hmz(duza_tablicachar* @this, SByte* blok, int nr_bloku, int brozmiar)
+  {
+    if (0 == fseek(@this->taxeta, nr_bloku * brozmiar, 0))
+      hna(@this);
+    if (0 == fwrite(blok, 1u, (UInt32) brozmiar, @this->taxeta))
+      hna(@this);
+    if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
+      hna(@this);
+    if (0 == fread(@this->wybrane_dane, 1u, (UInt32) @this->l_el, @this->taxeta))
+      hna(@this);
+  }
+
+  static unsafe void hna(duza_tablicachar* @this)
+  {
+  }
+
+  static unsafe void hnc(duza_tablicashort* @this)
+  {
+    if (0 == fseek(@this->taxeta, @this->wielkosc_bufora * @this->l_el * 2, 0))
+      hng(@this);
+    if (0 == fwrite(@this->wybrane_dane, 2u, (UInt32) @this->l_el, @this->taxeta))
+      hng(@this);
+    fclose(@this->taxeta);
+    delete(@this->wybrane_dane);
+  }
+
+  static unsafe void hng(duza_tablicashort* @this)
+  {
+  }
+
+  static unsafe void hni(Dane* @this)
+  {
+    hov((std.kr*) @this);
+  }
+
+  static unsafe int hnj(Dane* @this, int poczatek, int koniec)
+  {
+    int p1;
+    if (poczatek >= 0 && koniec >= 0 && poczatek <= koniec && (long) koniec <= @this->l_probek)
+    {
+      @this->p = poczatek;
+      @this->k = koniec;
+      @this->dane_sgner = 1;
+      p1 = 1;
+    }
+    else
+    {
+      @this->dane_sgner = 0;
+      p1 = -1;
+    }
+    return p1;
+  }
+
+  static unsafe int hnk(Dane* @this, long rozmiar)
+  {
+    int p1;
+    @this->l_probek = rozmiar;
+    how((std.kr*) @this, (uint) rozmiar);
+    for (@this->ztry = 0; @this->ztry < rozmiar; @this->ztry = @this->ztry + 1)
+      *(hox((std.kr*) @this, (uint) @this->ztry)) = 0;
+    hnj(@this, 0, (Int32) rozmiar);
+    p1 = 1;
+    return p1;
+  }
+
+  static unsafe int hnl(Dane* @this, int atom, long ktory)
+  {
+    int p1;
+    if (ktory >= 0 && ktory < @this->l_probek)
+    {
+      *(hox((std.kr*) @this, (uint) ktory)) = atom;
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hnm(Dane* @this, long ktory)
+  {
+    int p1;
+    if (ktory >= 0 && ktory < @this->l_probek)
+      p1 = *(hox((std.kr*) @this, (uint) ktory));
+    else
+      p1 = -1999;
+    return p1;
+  }
+
+  static unsafe int hnn(Dane* @this, Int32* dane)
+  {
+    int p1;
+    if (1 == @this->dane_sgner)
+    {
+      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
+        dane[@this->ztry] = hnm(@this, @this->ztry);
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hno(Dane* @this, Int32* dane)
+  {
+    int z;
+    if (1 == @this->dane_sgner)
+    {
+      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
+      {
+        if (1 != hnl(@this, dane[@this->ztry], @this->ztry))
+          return -2;
+      }
+      z = 1;
+    }
+    else
+      z = -1;
+    return z;
+  }
+
+  static unsafe int hnp(Dane* @this, Int32* bufor, Int32* rozmiark)
+  {
+    int p1 = 0;
+    if (1 == @this->dane_sgner)
+    {
+      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
+        bufor[@this->ztry] = *(hox((std.kr*) @this, (uint) @this->ztry));
+      *rozmiark = @this->k - @this->p;
+      p1 = 1;
+    }
+    return p1;
+  }
+
+  static unsafe int hnp(Dane* @this, Dane* zrodlo, Dane* cel)
+  {
+    int ilosc = hnu(zrodlo);
+    int p1;
+    if (hnk(cel, (Int64) ilosc) > 0)
+    {
+      hnj(cel, 0, ilosc);
+      for (int i = 0; i < ilosc; i++)
+        hnl(cel, hnm(zrodlo, i), i);
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hnq(Dane* @this)
+  {
+    int z = 0;
+    return z;
+  }
+
+  static unsafe int hnr(Dane* @this)
+  {
+    int z = 0;
+    return z;
+  }
+
+  static unsafe int hns(Dane* @this)
+  {
+    int p1;
+    if (1 == @this->dane_sgner)
+    {
+      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
+        hnl(@this, 0, @this->ztry);
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hnt(Dane* @this)
+  {
+    int p1;
+    if (@this->l_probek > 0L)
+    {
+      how((std.kr*) @this, 0u);
+      @this->l_probek = 0L;
+      @this->dane_sgner = 0;
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hnu(Dane* @this)
+  {
+    int z = (Int32) @this->l_probek;
+    return z;
+  }
+
+  static unsafe Plik* hnv(Plik* @this)
+  {
+    @this->isplik = 0;
+    return @this;
+  }
+
+  static unsafe int hnw(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
+  {
+    Buffer = System.IO.File.ReadAllBytes(nazwa);
+    int p1;
+    if (Buffer.Length >= 44)
+    {
+      if (82 != Buffer[0] || 73 != Buffer[1] || 70 != Buffer[2] || 70 != Buffer[3])
+        p1 = -2;
+      else
+      {
+        fileinfo->file_len = Buffer[4] + Buffer[5] * 256 + Buffer[6] * 256 * 256 + Buffer[7] * 256 * 256 * 256;
+        if (87 != Buffer[8] || 65 != Buffer[9] || 86 != Buffer[10] || 69 != Buffer[11])
+          p1 = -3;
+        else
+        {
+          fileinfo->fmt_chunk_len = Buffer[16] + Buffer[17] * 256 + Buffer[18] * 256 * 256 + Buffer[19] * 256 * 256 * 256;
+          if (1 != Buffer[20] || 0 != Buffer[21])
+            p1 = -4;
+          else
+          {
+            fileinfo->NumOfChans = Buffer[22] + Buffer[23] * 256;
+            fileinfo->SamplesPerSec = Buffer[24] + Buffer[25] * 256 + Buffer[26] * 256 * 256 + Buffer[27] * 256 * 256 * 256;
+            fileinfo->blockalign = Buffer[32] + Buffer[33] * 256;
+            fileinfo->bitspersample = (ushort) (Buffer[34] + Buffer[35] * 256);
+            if (100 != Buffer[36] && 97 != Buffer[37] && 116 != Buffer[38] && 97 != Buffer[39])
+              p1 = -3;
+            else if (fileinfo->fmt_chunk_len < 16 || fileinfo->fmt_chunk_len > Buffer.Length - 28)
+              p1 = -3;
+            else
+            {
+              fileinfo->data_len = Buffer[fileinfo->fmt_chunk_len + 24] + Buffer[fileinfo->fmt_chunk_len + 25] * 256 + Buffer[fileinfo->fmt_chunk_len + 26] * 256 * 256 + Buffer[fileinfo->fmt_chunk_len + 27] * 256 * 256 * 256;
+              int poczatek_danych = (int) (fileinfo->fmt_chunk_len + 28);
+              int dostepne = Buffer.Length - poczatek_danych;
+              if (fileinfo->data_len < 0 || fileinfo->data_len > dostepne)
+                fileinfo->data_len = dostepne;
+              fileinfo->bytespersample = fileinfo->bitspersample / 8;
+              if (fileinfo->NumOfChans <= 0 || fileinfo->bytespersample <= 0)
+                p1 = -4;
+              else
+              {
+                fileinfo->probe_len = fileinfo->data_len / fileinfo->NumOfChans / fileinfo->bytespersample;
+                @this->isplik = 1;
+                p1 = 1;
+              }
+            }
+          }
+        }
+      }
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hoa(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
+  {
+    int p1;
+    if (il_kat > 0)
+    {
+      double suma = 0d;
+      *(wynik) = 0d;
+      for (int i = 0; i < il_kat; i++)
+        suma = suma + hnm(empir, i);
+      for (int i = 0; i < il_kat; i++)
+      {
+        double oczekiwana = teoret[i] * suma * 1d;
+        double roznica = hnm(empir, i) - oczekiwana;
+        *(wynik) = *(wynik) + roznica * roznica * 1d / oczekiwana;
+      }
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hob(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
+  {
+    int suma = 0;
+    for (int i = 0; i < il_kat; i++)
+      suma = suma + hnm(empir, i);
+    int p1;
+    if (suma > 0)
+    {
+      double roznica = (double) hnm(empir, cyfra - 1) / suma * 1d - teoret[cyfra - 1];
+      double odchstd = teoret[cyfra - 1] * (1d - teoret[cyfra - 1]) / suma * 1d;
+      odchstd = sqrt(odchstd);
+      *(wynik) = roznica / odchstd;
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hoc(Tester* @this, Dane* empir, double* teoret, double* wynik)
+  {
+    double suma = 0d;
+    double odchylenie = 0d;
+    double oczekiwana = 0d;
+    *(wynik) = 0d;
+    for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
+      suma = suma + hnm(empir, @this->zakres);
+    for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
+    {
+      oczekiwana = teoret[@this->zakres] * suma * 1d;
+      odchylenie = (hnm(empir, @this->zakres) - oczekiwana * 1d) / oczekiwana * 1d;
+      if (odchylenie < 0d)
+        odchylenie = -odchylenie;
+      *(wynik) = *(wynik) + odchylenie;
+    }
+    *(wynik) = *(wynik) / 9d;
+    int p1 = 1;
+    return p1;
+  }
+
+  static unsafe int hod(Tester* @this, double* rozklad, int il_cyfr)
+  {
+    for (@this->zakres = 1; @this->zakres <= il_cyfr; @this->zakres = @this->zakres + 1)
+      rozklad[@this->zakres - 1] = log10(1d + 1d / @this->zakres * 1d);
+    int p1 = 1;
+    return p1;
+  }
+
+  static unsafe int hoe(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
+  {
+    double index = pow(10d, ilosc);
+    int ilosc_kat = (Int32) index;
+    int dlugosc = ilosc_kat;
+    Int32 s;
+    if ((UInt32) dlugosc <= 0x3fffffffu)
+      s = dlugosc * 4;
+    else
+      s = -1;
+    Int32* pomoBufor = (Int32*) dtf((uint) s);
+    int p1;
+    if (pomoBufor != null)
+    {
+      for (@this->zakres = 0; @this->zakres < ilosc_kat; @this->zakres = @this->zakres + 1)
+        pomoBufor[@this->zakres] = 0;
+      for (int i = 0; i < hnu(dane); i++)
+      {
+        int ilcyfr = hnm(dane, i);
+        if (0 != ilcyfr)
+        {
+          if (ilcyfr < 0)
+            ilcyfr = -ilcyfr;
+          while (ilcyfr >= ilosc_kat)
+            ilcyfr = ilcyfr / ilosc_kat;
+          pomoBufor[ilcyfr - 1] = pomoBufor[ilcyfr - 1] + 1;
+        }
+        else
+          pomoBufor[ilosc_kat - 1] = pomoBufor[ilosc_kat - 1] + 1;
+      }
+      if (hnk(rozklad, (Int64) ilosc_kat) != 0)
+      {
+        int suma = 0;
+        for (int iterator = 0; iterator < 9; iterator++)
+        {
+          hnl(rozklad, pomoBufor[iterator], iterator);
+          suma = suma + hnm(rozklad, iterator);
+        }
+        hnl(rozklad, suma, 9L);
+        p1 = 1;
+      }
+      else
+        p1 = -1;
+    }
+    else
+      p1 = -3;
+    return p1;
+  }
+
+  static unsafe int hof(Tester* @this, Dane* dane, double* srednia)
+  {
+    int zakres = hnu(dane);
+    int p1;
+    if (zakres > 0)
+    {
+      *(srednia) = 0d;
+      for (int i = 0; i < zakres; i++)
+        *(srednia) = *(srednia) + hnm(dane, i);
+      *(srednia) = *(srednia) / zakres * 1d;
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hog(Tester* @this, Dane* dane, double srednia, double* wariancja)
+  {
+    int zakres = hnu(dane);
+    *(wariancja) = 0d;
+    int p1;
+    if (zakres > 0)
+    {
+      for (int i = 0; i < zakres; i++)
+      {
+        double roznica = hnm(dane, i) - srednia;
+        *(wariancja) = *(wariancja) + roznica * roznica;
+      }
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hoh(Tester* @this, double x, double srednia, double odchstd, double* plevel)
+  {
+    int p1;
+    if (odchstd > 0d)
+    {
+      double wspolczynnik = 1d / sqrt(2d * 3.1415926535897931d);
+      double wykladnik = -(x * x) / 2d;
+      *(plevel) = wspolczynnik * Math.Pow(2.7182818284590451d, wykladnik);
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hoi(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
+  {
+    for (int kanal = 0; kanal < fileinfo->NumOfChans; kanal++)
+    {
+      hnk(kanaly + kanal, fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans);
+      hnj(kanaly + kanal, 0, (Int32) (fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans));
+      fileinfo->probe_len = fileinfo->data_len / fileinfo->NumOfChans / fileinfo->bytespersample;
+    }
+    int p1 = 1;
+    return p1;
+  }
+
+  static unsafe int hoj(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  {
+    int zakres = hnu(dane);
+    double srednia = 0d;
+    int p1;
+    if (interwal > 0 && interwal < zakres && hnu(wynik) > zakres / interwal)
+    {
+      @this->ilcyfr = 0;
+      while (@this->ilcyfr < zakres)
+      {
+        for (@this->iterator = @this->ilcyfr; @this->iterator < @this->ilcyfr + interwal; @this->iterator = @this->iterator + 1)
+          srednia = srednia + hnm(dane, @this->iterator);
+        hnl(wynik, (Int32) srednia, @this->ilcyfr);
+        @this->ilcyfr = @this->ilcyfr + interwal;
+      }
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hok(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  {
+    int zakres = hnu(dane);
+    double srednia = 0d;
+    int p1;
+    if (interwal > 0 && interwal < zakres)
+    {
+      hnk(wynik, (Int64) (zakres / interwal));
+      for (@this->ilcyfr = 0; @this->ilcyfr < zakres; @this->ilcyfr = @this->ilcyfr + interwal)
+      {
+        for (@this->iterator = 0; @this->iterator < interwal; @this->iterator = @this->iterator + 1)
+        {
+          double probka = hnm(dane, @this->ilcyfr + @this->iterator);
+          srednia = srednia + probka;
+        }
+        hnl(wynik, (Int32) (srednia / interwal * 1000d), @this->ilcyfr / interwal);
+        srednia = 0d;
+      }
+      p1 = 1;
+    }
+    else
+      p1 = -1;
+    return p1;
+  }
+
+  static unsafe int hom(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
+  {
+    if (2 == fileinfo->bytespersample)
+    {
+      for (long probka = 0L; probka < fileinfo->data_len / (fileinfo->NumOfChans * fileinfo->bytespersample); probka++)
+      {
+        long poczatek = probka * fileinfo->NumOfChans * fileinfo->bytespersample;
+        for (long kanal = 0L; kanal < fileinfo->NumOfChans; kanal++)
+        {
+          long pozycja = poczatek + kanal * fileinfo->bytespersample;
+          short wartosc = (short) (Buffer[(int) (pozycja + 28L + fileinfo->fmt_chunk_len)] | Buffer[(int) (pozycja + 29L + fileinfo->fmt_chunk_len)] << 8);
+          hnl(kanaly + kanal, wartosc, probka);
+        }
+      }
+    }
+    if (1 == fileinfo->bytespersample)
+    {
+      for (long probka = 0L; probka < fileinfo->data_len / (fileinfo->NumOfChans * fileinfo->bytespersample); probka++)
+      {
+        long poczatek = probka * fileinfo->NumOfChans * fileinfo->bytespersample;
+        for (long kanal = 0L; kanal < fileinfo->NumOfChans; kanal++)
+        {
+          long pozycja = poczatek + kanal * fileinfo->bytespersample;
+          hnl(kanaly + kanal, Buffer[(int) (pozycja + 28L + fileinfo->fmt_chunk_len)], probka);
+        }
+      }
+    }
+    int p1 = 1;
+    return p1;
+  }
+
+  [STAThread]
+  static int main(string[] args)
+  {
+    int p1 = 0;
+    Application.EnableVisualStyles();
+    Application.SetCompatibleTextRenderingDefault(false);
+    Application.Run(new BenfordSoundTester.Form1());
+    p1 = 0;
+    return p1;
+  }
+
+  static unsafe void how(std.kr* @this, uint _Newsize)
+  {
+    how(@this, _Newsize, 0);
+  }
+
+  static unsafe int* hox(std.kr* @this, uint _Pos)
+  {
+    if (_Pos >= hoz(@this))
+      _invalid_parameter_noinfo();
+    int* p1 = @this->_Myfirst + _Pos;
+    return p1;
+  }
+
+  static unsafe void hoy(std.kv* @this)
+  {
+    hpd((std.kw*) @this);
+  }
+
+  static unsafe uint hoz(std.kr* @this)
+  {
+    uint p1 = (uint) (@this->_Mylast - @this->_Myfirst);
+    return p1;
+  }
+
+  [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+  static unsafe bool hpa(std.kr* @this, uint _Capacity)
+  {
+    @this->_Myfirst = null;
+    @this->_Mylast = null;
+    @this->_Myend = null;
+    bool p1;
+    if (_Capacity == 0u)
+      p1 = false;
+    else
+    {
+      if (hph(@this) < _Capacity)
+        hpl();
+      else
+      {
+        @this->_Myfirst = hpo(&@this->_Alval, _Capacity);
+        @this->_Mylast = @this->_Myfirst;
+        @this->_Myend = @this->_Myfirst + _Capacity;
+      }
+      p1 = true;
+    }
+    return p1;
+  }
+
+  static unsafe void hpb(std.kr* @this)
+  {
+    if (@this->_Myfirst != null)
+    {
+      hpj(@this, @this->_Myfirst, @this->_Mylast);
+      hpn(&@this->_Alval, @this->_Myfirst, (uint) (@this->_Myend - @this->_Myfirst));
+    }
+    @this->_Myfirst = null;
+    @this->_Mylast = null;
+    @this->_Myend = null;
+  }
+
+  static unsafe std.ks* hpe(std.ks* @this)
+  {
+    return @this;
+  }
+
+  [System.Runtime.CompilerServices.SpecialName]
+  static unsafe std.ks* hpe(std.ks* @this, std.ks* p1)
+  {
+    return @this;
+  }
+
+  static unsafe std.kx* hpf(std.kr* @this, std.kx* _Result)
+  {
+    hpw(_Result, @this->_Myfirst, (std._Container_base_aux*) @this);
+    std.kx* p1 = _Result;
+    return p1;
+  }
+
+  static unsafe std.kx* hpg(std.kr* @this, std.kx* _Result)
+  {
+    hpw(_Result, @this->_Mylast, (std._Container_base_aux*) @this);
+    std.kx* p1 = _Result;
+    return p1;
+  }
+
+  static unsafe uint hph(std.kr* @this)
+  {
+    uint p1 = hpu(&@this->_Alval);
+    return p1;
+  }
+
+  static unsafe void hpj(std.kr* @this, int* _First, int* _Last)
+  {
+    hqk(_First, _Last, &@this->_Alval);
+  }
+
+  static unsafe void hpn(std.ks* @this, int* _Ptr, uint __unnamed001)
+  {
+    delete(_Ptr);
+  }
+
+  static unsafe int* hpo(std.ks* @this, uint _Count)
+  {
+    int* p1 = hqp(_Count, null);
+    return p1;
+  }
+
+  static unsafe void hpp(std.ky* @this, std._Aux_cont* _Ptr, uint __unnamed001)
+  {
+    delete(_Ptr);
+  }
+
+  static unsafe uint hpr(std.kr* @this)
+  {
+    int p1;
+    if (@this->_Myfirst == null)
+      p1 = 0;
+    else
+      p1 = (int) (@this->_Myend - @this->_Myfirst);
+    uint p2 = (uint) p1;
+    return p2;
+  }
+
+  static unsafe int* hpt(std.kr* @this, int* _Ptr, uint _Count, int* _Val)
+  {
+    hqu(_Ptr, _Count, _Val, &@this->_Alval);
+    int* p1 = _Ptr + _Count;
+    return p1;
+  }
+}

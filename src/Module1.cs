@@ -1,0 +1,122 @@
+using Microsoft.VisualC;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// Keeps this static at one fixed address, so its address can be taken and held.
+	/// </summary>
+	[FixedAddressValueType]
+	internal static streaminfo fileinfo;
+
+	[FixedAddressValueType]
+	internal static int channel;
+
+	[FixedAddressValueType]
+	internal static int divider;
+
+	[FixedAddressValueType]
+	internal static bool b_PartsDivision;
+
+	[FixedAddressValueType]
+	internal static bool file_opened;
+
+	[FixedAddressValueType]
+	internal static double TestResult;
+
+	[FixedAddressValueType]
+	internal static int end;
+
+	[FixedAddressValueType]
+	internal static int start;
+
+	[FixedAddressValueType]
+	internal static int n;
+
+	[FixedAddressValueType]
+	internal static Konwerter Converti;
+
+	[FixedAddressValueType]
+	internal static Tester MainTester;
+
+	[FixedAddressValueType]
+	internal static Dane ObservedDistribution;
+
+	/// <summary>
+	/// Theoretical first-digit shares: the law gives log10(1 + 1/d), about 0.301 for d = 1 and
+	/// 0.046 for d = 9.
+	/// </summary>
+	[FixedAddressValueType]
+	internal unsafe static double* TeoreticDistribution;
+
+	[FixedAddressValueType]
+	internal unsafe static Dane* SelectedData;
+
+	[FixedAddressValueType]
+	internal static Dane ConvertedData;
+
+	[FixedAddressValueType]
+	internal static lb ObservedData;
+
+	[FixedAddressValueType]
+	internal static Plik PlikTestowy;
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public static extern int clock();
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void rewind(_iobuf* p0);
+
+	/// <summary>
+	/// Positions are 32-bit ints, so offsets past the int range cannot be expressed. -1 means
+	/// failure.
+	/// </summary>
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int ftell(_iobuf* p0);
+
+	/// <summary>
+	/// Returns the number of whole items read, not bytes. A count below p2 means end of file or an
+	/// error.
+	/// </summary>
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint fread(void* p0, uint p1, uint p2, _iobuf* p3);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int fseek(_iobuf* p0, int p1, int p2);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int remove(sbyte* p0);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int fclose(_iobuf* p0);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint fwrite(void* p0, uint p1, uint p2, _iobuf* p3);
+
+	/// <summary>
+	/// The FILE pointer returned here may be passed only to this same runtime's fread, fwrite,
+	/// fseek, ftell, rewind and fclose. Null means the open failed.
+	/// </summary>
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern _iobuf* fopen(sbyte* p0, sbyte* p1);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public static extern double sqrt(double p0);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public static extern double log10(double p0);
+}
