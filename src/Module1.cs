@@ -64,6 +64,26 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static Plik PlikTestowy;
 
+	internal static vc_attributes.YesNoMaybe cmz;
+
+	internal static vc_attributes.YesNoMaybe cmx;
+
+	internal static vc_attributes.YesNoMaybe cmv;
+
+	internal static vc_attributes.AccessType cmt;
+
+	internal static vc_attributes.AccessType cmr;
+
+	internal static vc_attributes.AccessType cmp;
+
+	internal static vc_attributes.AccessType cmn;
+
+	internal static double cmj;
+
+	internal static double cmh;
+
+	internal static int cmf;
+
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int clock();
@@ -112,11 +132,31 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern _iobuf* fopen(sbyte* p0, sbyte* p1);
 
-	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("MSVCR90.dll", EntryPoint = "sqrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern double sqrt(double p0);
+	public static extern double icl(double p0);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double log10(double p0);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint* ___lc_handle_func();
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public static extern int ___lc_collate_cp_func();
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int __crtLCMapStringA(void* p0, uint p1, uint p2, sbyte* p3, int p4, sbyte* p5, int p6, int p7, int p8);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void* memcpy(void* p0, void* p1, uint p2);
+
+	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+	[SuppressUnmanagedCodeSecurity]
+	public static extern void _invalid_parameter_noinfo();
 }
