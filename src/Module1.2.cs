@@ -241,7 +241,7 @@ internal partial class Module1
   {
   }
 
-  static unsafe void hni(Dane* @this)
+  internal static unsafe void hni(Dane* @this)
   {
     hov((std.kr*) @this);
   }
@@ -264,7 +264,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnk(Dane* @this, long rozmiar)
+  internal static unsafe int hnk(Dane* @this, long rozmiar)
   {
     int p1;
     @this->l_probek = rozmiar;
@@ -276,7 +276,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnl(Dane* @this, int atom, long ktory)
+  internal static unsafe int hnl(Dane* @this, int atom, long ktory)
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
@@ -289,7 +289,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnm(Dane* @this, long ktory)
+  internal static unsafe int hnm(Dane* @this, long ktory)
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
@@ -385,7 +385,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnt(Dane* @this)
+  internal static unsafe int hnt(Dane* @this)
   {
     int p1;
     if (@this->l_probek > 0L)
@@ -400,19 +400,19 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnu(Dane* @this)
+  internal static unsafe int hnu(Dane* @this)
   {
     int z = (Int32) @this->l_probek;
     return z;
   }
 
-  static unsafe Plik* hnv(Plik* @this)
+  internal static unsafe Plik* hnv(Plik* @this)
   {
     @this->isplik = 0;
     return @this;
   }
 
-  static unsafe int hnw(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
+  internal static unsafe int hnw(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
   {
     Buffer = System.IO.File.ReadAllBytes(nazwa);
     int p1;
@@ -466,7 +466,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoa(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
+  internal static unsafe int hoa(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
   {
     int p1;
     if (il_kat > 0)
@@ -488,7 +488,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hob(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
+  internal static unsafe int hob(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
   {
     int suma = 0;
     for (int i = 0; i < il_kat; i++)
@@ -507,7 +507,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoc(Tester* @this, Dane* empir, double* teoret, double* wynik)
+  internal static unsafe int hoc(Tester* @this, Dane* empir, double* teoret, double* wynik)
   {
     double suma = 0d;
     double odchylenie = 0d;
@@ -528,7 +528,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hod(Tester* @this, double* rozklad, int il_cyfr)
+  internal static unsafe int hod(Tester* @this, double* rozklad, int il_cyfr)
   {
     for (@this->zakres = 1; @this->zakres <= il_cyfr; @this->zakres = @this->zakres + 1)
       rozklad[@this->zakres - 1] = log10(1d + 1d / @this->zakres * 1d);
@@ -536,7 +536,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoe(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
+  internal static unsafe int hoe(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
   {
     double index = pow(10d, ilosc);
     int ilosc_kat = (Int32) index;
@@ -585,7 +585,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hof(Tester* @this, Dane* dane, double* srednia)
+  internal static unsafe int hof(Tester* @this, Dane* dane, double* srednia)
   {
     int zakres = hnu(dane);
     int p1;
@@ -602,7 +602,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hog(Tester* @this, Dane* dane, double srednia, double* wariancja)
+  internal static unsafe int hog(Tester* @this, Dane* dane, double srednia, double* wariancja)
   {
     int zakres = hnu(dane);
     *(wariancja) = 0d;
@@ -614,6 +614,7 @@ internal partial class Module1
         double roznica = hnm(dane, i) - srednia;
         *(wariancja) = *(wariancja) + roznica * roznica;
       }
+      *(wariancja) = *(wariancja) / zakres;
       p1 = 1;
     }
     else
@@ -621,7 +622,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoh(Tester* @this, double x, double srednia, double odchstd, double* plevel)
+  internal static unsafe int hoh(Tester* @this, double x, double srednia, double odchstd, double* plevel)
   {
     int p1;
     if (odchstd > 0d)
@@ -636,7 +637,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoi(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
+  internal static unsafe int hoi(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
   {
     for (int kanal = 0; kanal < fileinfo->NumOfChans; kanal++)
     {
@@ -670,7 +671,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hok(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  internal static unsafe int hok(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
   {
     int zakres = hnu(dane);
     double srednia = 0d;
@@ -695,7 +696,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hom(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
+  internal static unsafe int hom(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
   {
     if (2 == fileinfo->bytespersample)
     {
@@ -727,7 +728,7 @@ internal partial class Module1
   }
 
   [STAThread]
-  static int main(string[] args)
+  static int Main(string[] args)
   {
     int p1 = 0;
     Application.EnableVisualStyles();
@@ -865,5 +866,99 @@ internal partial class Module1
     hqu(_Ptr, _Count, _Val, &@this->_Alval);
     int* p1 = _Ptr + _Count;
     return p1;
+  }
+
+  static unsafe void how(std.kr* @this, uint _Newsize, int _Val)
+  {
+    uint rozmiar = hoz(@this);
+    if (rozmiar < _Newsize)
+    {
+      std.kr nowy;
+      hpa(&nowy, _Newsize);
+      for (uint i = 0u; i < rozmiar; i++)
+        nowy._Myfirst[i] = @this->_Myfirst[i];
+      nowy._Mylast = hpt(&nowy, nowy._Myfirst + rozmiar, _Newsize - rozmiar, &_Val);
+      hpb(@this);
+      *@this = nowy;
+    }
+    else if (_Newsize < rozmiar)
+    {
+      hpj(@this, @this->_Myfirst + _Newsize, @this->_Mylast);
+      @this->_Mylast = @this->_Myfirst + _Newsize;
+    }
+  }
+
+  static unsafe void hov(std.kr* @this)
+  {
+    hpb(@this);
+  }
+
+  static unsafe int* hqp(uint _Count, int* __unnamed001)
+  {
+    int* p1 = (int*) dtf(_Count * 4u);
+    return p1;
+  }
+
+  static unsafe void hqu(int* _First, uint _Count, int* _Val, std.ks* __unnamed003)
+  {
+    for (; _Count > 0u; _Count--, _First++)
+      *_First = *_Val;
+  }
+
+  static unsafe void hqk(int* _First, int* _Last, std.ks* __unnamed002)
+  {
+  }
+
+  static unsafe uint hpu(std.ks* @this)
+  {
+    uint p1 = 0x3fffffffu;
+    return p1;
+  }
+
+  static void hpl()
+  {
+    throw new InvalidOperationException("vector<T> too long");
+  }
+
+  static unsafe std.kx* hpw(std.kx* @this, int* _Ptr, std._Container_base_aux* _Pvector)
+  {
+    @this->_Myptr = _Ptr;
+    return @this;
+  }
+
+  static unsafe void hpd(std.kw* @this)
+  {
+  }
+
+  internal static unsafe void* dtf(uint _Size)
+  {
+    void* p1 = (void*) System.Runtime.InteropServices.Marshal.AllocHGlobal((IntPtr) _Size);
+    return p1;
+  }
+
+  static unsafe void delete(void* @this)
+  {
+    System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr) @this);
+  }
+
+  static unsafe void cqo(void* _Memory)
+  {
+    delete(_Memory);
+  }
+
+  static double hqi(double _X, int _Y)
+  {
+    uint wykladnik = (uint) (_Y >= 0 ? _Y : -_Y);
+    double p1 = 1d;
+    for (; wykladnik > 0u; wykladnik >>= 1, _X *= _X)
+    {
+      if ((wykladnik & 1u) != 0u)
+        p1 = p1 * _X;
+    }
+    return _Y < 0 ? 1d / p1 : p1;
+  }
+
+  static unsafe void cru(std.exception* @this)
+  {
   }
 }
