@@ -7,8 +7,9 @@ using Xunit;
 // Module1's state is static: the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public unsafe class ModuleTests
+public unsafe class ModuleTests : IDisposable
 {
+	static readonly string sciezka = Path.GetTempFileName();
 	static readonly double[] benford = Enumerable.Range(1, 9).Select(d => Math.Log10(1d + 1d / d)).ToArray();
 
 	static byte[] Wav(short[] probki, int kanaly)
@@ -25,9 +26,13 @@ public unsafe class ModuleTests
 
 	static string Zapisz(byte[] dane)
 	{
-		string sciezka = Path.GetTempFileName();
 		File.WriteAllBytes(sciezka, dane);
 		return sciezka;
+	}
+
+	public void Dispose()
+	{
+		File.Delete(sciezka);
 	}
 
 	static Dane Dane(int[] probki)
