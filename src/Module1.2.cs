@@ -436,9 +436,9 @@ internal partial class Module1
             fileinfo->SamplesPerSec = Buffer[24] + Buffer[25] * 256 + Buffer[26] * 256 * 256 + Buffer[27] * 256 * 256 * 256;
             fileinfo->blockalign = Buffer[32] + Buffer[33] * 256;
             fileinfo->bitspersample = (ushort) (Buffer[34] + Buffer[35] * 256);
-            if (100 != Buffer[36] && 97 != Buffer[37] && 116 != Buffer[38] && 97 != Buffer[39])
+            if (fileinfo->fmt_chunk_len < 16 || fileinfo->fmt_chunk_len > Buffer.Length - 28)
               p1 = -3;
-            else if (fileinfo->fmt_chunk_len < 16 || fileinfo->fmt_chunk_len > Buffer.Length - 28)
+            else if (100 != Buffer[fileinfo->fmt_chunk_len + 20] || 97 != Buffer[fileinfo->fmt_chunk_len + 21] || 116 != Buffer[fileinfo->fmt_chunk_len + 22] || 97 != Buffer[fileinfo->fmt_chunk_len + 23])
               p1 = -3;
             else
             {
