@@ -560,7 +560,7 @@ internal partial class Module1
           if (ilcyfr < 0)
             ilcyfr = -ilcyfr;
           while (ilcyfr >= ilosc_kat)
-            ilcyfr = ilcyfr / ilosc_kat;
+            ilcyfr = ilcyfr / 10;
           pomoBufor[ilcyfr - 1] = pomoBufor[ilcyfr - 1] + 1;
         }
         else
@@ -579,6 +579,7 @@ internal partial class Module1
       }
       else
         p1 = -1;
+      delete(pomoBufor);
     }
     else
       p1 = -3;

@@ -124,6 +124,10 @@ public unsafe class ModuleTests : IDisposable
 		Assert.Equal(liczby.Select((c, i) => Math.Pow(c - benford[i] * 100, 2) / (benford[i] * 100)).Sum(), wynik, 9);
 		Module1.hoc(&tester, &rozklad, teoret, &wynik);
 		Assert.Equal(liczby.Select((c, i) => Math.Abs(c - benford[i] * 100) / (benford[i] * 100)).Average(), wynik, 9);
+		// Two leading digits: 123 begins with 12, not with 1.
+		dane = Dane(new[] { 123 });
+		Module1.hoe(&tester, 2, &dane, &rozklad);
+		Assert.Equal(0, Module1.hnm(&rozklad, 0));
 	}
 
 	[Fact]
