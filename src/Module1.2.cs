@@ -650,7 +650,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hoj(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  internal static unsafe int hoj(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
   {
     int zakres = hnu(dane);
     double srednia = 0d;
@@ -660,9 +660,10 @@ internal partial class Module1
       @this->ilcyfr = 0;
       while (@this->ilcyfr < zakres)
       {
-        for (@this->iterator = @this->ilcyfr; @this->iterator < @this->ilcyfr + interwal; @this->iterator = @this->iterator + 1)
+        for (@this->iterator = @this->ilcyfr; @this->iterator < @this->ilcyfr + interwal && @this->iterator < zakres; @this->iterator = @this->iterator + 1)
           srednia = srednia + hnm(dane, @this->iterator);
-        hnl(wynik, (Int32) srednia, @this->ilcyfr);
+        hnl(wynik, (Int32) srednia, @this->ilcyfr / interwal);
+        srednia = 0d;
         @this->ilcyfr = @this->ilcyfr + interwal;
       }
       p1 = 1;

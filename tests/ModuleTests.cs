@@ -160,6 +160,9 @@ public unsafe class ModuleTests : IDisposable
 		Assert.Equal(1, Module1.hok(&konwerter, &dane, &wynik, 2));
 		Assert.Equal(new[] { 1500, 3500, 5500 }, Wartosci(&wynik));
 		Assert.Equal(-1, Module1.hok(&konwerter, &dane, &wynik, 7));
+		wynik = Dane(new int[4]);
+		Assert.Equal(1, Module1.hoj(&konwerter, &dane, &wynik, 2));
+		Assert.Equal(new[] { 3, 7, 11, 7 }, Wartosci(&wynik));
 	}
 
 	[Fact]
