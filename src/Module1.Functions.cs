@@ -243,7 +243,7 @@ internal partial class Module1
 
   internal static unsafe void hni(Dane* @this)
   {
-    hov((std.kr*) @this);
+    hov((std.vector*) @this);
   }
 
   static unsafe int hnj(Dane* @this, int poczatek, int koniec)
@@ -268,9 +268,9 @@ internal partial class Module1
   {
     int p1;
     @this->l_probek = rozmiar;
-    how((std.kr*) @this, (uint) rozmiar);
+    how((std.vector*) @this, (uint) rozmiar);
     for (@this->ztry = 0; @this->ztry < rozmiar; @this->ztry = @this->ztry + 1)
-      *(hox((std.kr*) @this, (uint) @this->ztry)) = 0;
+      *(hox((std.vector*) @this, (uint) @this->ztry)) = 0;
     hnj(@this, 0, (Int32) rozmiar);
     p1 = 1;
     return p1;
@@ -281,7 +281,7 @@ internal partial class Module1
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
     {
-      *(hox((std.kr*) @this, (uint) ktory)) = atom;
+      *(hox((std.vector*) @this, (uint) ktory)) = atom;
       p1 = 1;
     }
     else
@@ -293,7 +293,7 @@ internal partial class Module1
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
-      p1 = *(hox((std.kr*) @this, (uint) ktory));
+      p1 = *(hox((std.vector*) @this, (uint) ktory));
     else
       p1 = -1999;
     return p1;
@@ -336,7 +336,7 @@ internal partial class Module1
     if (1 == @this->dane_sgner)
     {
       for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        bufor[@this->ztry] = *(hox((std.kr*) @this, (uint) @this->ztry));
+        bufor[@this->ztry] = *(hox((std.vector*) @this, (uint) @this->ztry));
       *rozmiark = @this->k - @this->p;
       p1 = 1;
     }
@@ -390,7 +390,7 @@ internal partial class Module1
     int p1;
     if (@this->l_probek > 0L)
     {
-      how((std.kr*) @this, 0u);
+      how((std.vector*) @this, 0u);
       @this->l_probek = 0L;
       @this->dane_sgner = 0;
       p1 = 1;
@@ -740,12 +740,12 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void how(std.kr* @this, uint _Newsize)
+  static unsafe void how(std.vector* @this, uint _Newsize)
   {
     how(@this, _Newsize, 0);
   }
 
-  static unsafe int* hox(std.kr* @this, uint _Pos)
+  static unsafe int* hox(std.vector* @this, uint _Pos)
   {
     if (_Pos >= hoz(@this))
       _invalid_parameter_noinfo();
@@ -758,14 +758,14 @@ internal partial class Module1
     hpd((std.kw*) @this);
   }
 
-  static unsafe uint hoz(std.kr* @this)
+  static unsafe uint hoz(std.vector* @this)
   {
     uint p1 = (uint) (@this->_Mylast - @this->_Myfirst);
     return p1;
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-  static unsafe bool hpa(std.kr* @this, uint _Capacity)
+  static unsafe bool hpa(std.vector* @this, uint _Capacity)
   {
     @this->_Myfirst = null;
     @this->_Mylast = null;
@@ -788,7 +788,7 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void hpb(std.kr* @this)
+  static unsafe void hpb(std.vector* @this)
   {
     if (@this->_Myfirst != null)
     {
@@ -800,59 +800,59 @@ internal partial class Module1
     @this->_Myend = null;
   }
 
-  static unsafe std.ks* hpe(std.ks* @this)
+  static unsafe std.allocator* hpe(std.allocator* @this)
   {
     return @this;
   }
 
   [System.Runtime.CompilerServices.SpecialName]
-  static unsafe std.ks* hpe(std.ks* @this, std.ks* p1)
+  static unsafe std.allocator* hpe(std.allocator* @this, std.allocator* p1)
   {
     return @this;
   }
 
-  static unsafe std.kx* hpf(std.kr* @this, std.kx* _Result)
+  static unsafe std._Vector_iterator* hpf(std.vector* @this, std._Vector_iterator* _Result)
   {
     hpw(_Result, @this->_Myfirst, (std._Container_base_aux*) @this);
-    std.kx* p1 = _Result;
+    std._Vector_iterator* p1 = _Result;
     return p1;
   }
 
-  static unsafe std.kx* hpg(std.kr* @this, std.kx* _Result)
+  static unsafe std._Vector_iterator* hpg(std.vector* @this, std._Vector_iterator* _Result)
   {
     hpw(_Result, @this->_Mylast, (std._Container_base_aux*) @this);
-    std.kx* p1 = _Result;
+    std._Vector_iterator* p1 = _Result;
     return p1;
   }
 
-  static unsafe uint hph(std.kr* @this)
+  static unsafe uint hph(std.vector* @this)
   {
     uint p1 = hpu(&@this->_Alval);
     return p1;
   }
 
-  static unsafe void hpj(std.kr* @this, int* _First, int* _Last)
+  static unsafe void hpj(std.vector* @this, int* _First, int* _Last)
   {
     hqk(_First, _Last, &@this->_Alval);
   }
 
-  static unsafe void hpn(std.ks* @this, int* _Ptr, uint __unnamed001)
+  static unsafe void hpn(std.allocator* @this, int* _Ptr, uint __unnamed001)
   {
     delete(_Ptr);
   }
 
-  static unsafe int* hpo(std.ks* @this, uint _Count)
+  static unsafe int* hpo(std.allocator* @this, uint _Count)
   {
     int* p1 = hqp(_Count, null);
     return p1;
   }
 
-  static unsafe void hpp(std.ky* @this, std._Aux_cont* _Ptr, uint __unnamed001)
+  static unsafe void hpp(std.allocator_Aux_cont* @this, std._Aux_cont* _Ptr, uint __unnamed001)
   {
     delete(_Ptr);
   }
 
-  static unsafe uint hpr(std.kr* @this)
+  static unsafe uint hpr(std.vector* @this)
   {
     int p1;
     if (@this->_Myfirst == null)
@@ -863,19 +863,19 @@ internal partial class Module1
     return p2;
   }
 
-  static unsafe int* hpt(std.kr* @this, int* _Ptr, uint _Count, int* _Val)
+  static unsafe int* hpt(std.vector* @this, int* _Ptr, uint _Count, int* _Val)
   {
     hqu(_Ptr, _Count, _Val, &@this->_Alval);
     int* p1 = _Ptr + _Count;
     return p1;
   }
 
-  static unsafe void how(std.kr* @this, uint _Newsize, int _Val)
+  static unsafe void how(std.vector* @this, uint _Newsize, int _Val)
   {
     uint rozmiar = hoz(@this);
     if (rozmiar < _Newsize)
     {
-      std.kr nowy;
+      std.vector nowy;
       hpa(&nowy, _Newsize);
       for (uint i = 0u; i < rozmiar; i++)
         nowy._Myfirst[i] = @this->_Myfirst[i];
@@ -890,7 +890,7 @@ internal partial class Module1
     }
   }
 
-  static unsafe void hov(std.kr* @this)
+  static unsafe void hov(std.vector* @this)
   {
     hpb(@this);
   }
@@ -901,17 +901,17 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void hqu(int* _First, uint _Count, int* _Val, std.ks* __unnamed003)
+  static unsafe void hqu(int* _First, uint _Count, int* _Val, std.allocator* __unnamed003)
   {
     for (; _Count > 0u; _Count--, _First++)
       *_First = *_Val;
   }
 
-  static unsafe void hqk(int* _First, int* _Last, std.ks* __unnamed002)
+  static unsafe void hqk(int* _First, int* _Last, std.allocator* __unnamed002)
   {
   }
 
-  static unsafe uint hpu(std.ks* @this)
+  static unsafe uint hpu(std.allocator* @this)
   {
     uint p1 = 0x3fffffffu;
     return p1;
@@ -922,7 +922,7 @@ internal partial class Module1
     throw new InvalidOperationException("vector<T> too long");
   }
 
-  static unsafe std.kx* hpw(std.kx* @this, int* _Ptr, std._Container_base_aux* _Pvector)
+  static unsafe std._Vector_iterator* hpw(std._Vector_iterator* @this, int* _Ptr, std._Container_base_aux* _Pvector)
   {
     @this->_Myptr = _Ptr;
     return @this;

@@ -15,11 +15,11 @@ internal struct streaminfo
 }
 
 /// <summary>
-/// Samples or counts: the vector first, so that a Dane* is also its std.kr*.
+/// Samples or counts: the vector first, so that a Dane* is also its std.vector*.
 /// </summary>
 internal struct Dane
 {
-	internal std.kr kr;
+	internal std.vector wektor;
 	internal long l_probek;
 	internal int ztry;
 	internal int p;
@@ -119,30 +119,30 @@ namespace std
 	/// <summary>
 	/// vector of int.
 	/// </summary>
-	internal unsafe struct kr
+	internal unsafe struct vector
 	{
 		internal int* _Myfirst;
 		internal int* _Mylast;
 		internal int* _Myend;
-		internal ks _Alval;
+		internal allocator _Alval;
 	}
 
 	/// <summary>
 	/// The allocator of int.
 	/// </summary>
-	internal struct ks
+	internal struct allocator
 	{
 	}
 
 	/// <summary>
 	/// The iterator of vector of int.
 	/// </summary>
-	internal unsafe struct kx
+	internal unsafe struct _Vector_iterator
 	{
 		internal int* _Myptr;
 	}
 
-	internal struct ky
+	internal struct allocator_Aux_cont
 	{
 	}
 
