@@ -105,7 +105,7 @@ namespace BenfordSoundTester
 				}
 				if (Module1.TeoreticDistribution == null)
 				{
-					Module1.TeoreticDistribution = (double*) Module1.dtf(9 * sizeof(double));
+					Module1.TeoreticDistribution = (double*) Module1.@new(9 * sizeof(double));
 					Module1.hod(tester, Module1.TeoreticDistribution, 9);
 				}
 				int ilosc = Module1.hnu(Module1.SelectedData);

@@ -87,13 +87,13 @@ internal partial class Module1
   {
   }
 
-  static unsafe std._Aux_cont* hla(std._Aux_cont* @this, std._Container_base_aux* _Pcont)
+  static unsafe std._Aux_cont* _Aux_cont_ctor(std._Aux_cont* @this, std._Container_base_aux* _Pcont)
   {
     @this->_Myptr = _Pcont;
     return @this;
   }
 
-  static unsafe std._Container_base_aux* hlb(std._Aux_cont* @this)
+  static unsafe std._Container_base_aux* _Aux_cont_Getcont(std._Aux_cont* @this)
   {
     std._Container_base_aux* p1 = @this->_Myptr;
     return p1;
@@ -104,23 +104,23 @@ internal partial class Module1
     return p0;
   }
 
-  static unsafe void hlc(std._Container_base_aux* @this)
+  static unsafe void _Container_base_aux_dtor(std._Container_base_aux* @this)
   {
   }
 
-  static unsafe std._Iterator_base_aux* hld(std._Iterator_base_aux* @this)
+  static unsafe std._Iterator_base_aux* _Iterator_base_aux_ctor(std._Iterator_base_aux* @this)
   {
     @this->_Mycont = null;
     return @this;
   }
 
-  static unsafe void hle(std._Iterator_base_aux* @this, std._Container_base_aux* _Pcont)
+  static unsafe void _Iterator_base_aux_Set_container(std._Iterator_base_aux* @this, std._Container_base_aux* _Pcont)
   {
     @this->_Mycont = _Pcont->_Myownedaux;
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-  static unsafe bool hlg(std._Iterator_base_aux* @this, std._Iterator_base_aux* _Other)
+  static unsafe bool _Iterator_base_aux_Same_container(std._Iterator_base_aux* @this, std._Iterator_base_aux* _Other)
   {
     int p1;
     p1 = (@this->_Mycont == _Other->_Mycont) ? 1 : 0;
@@ -128,7 +128,7 @@ internal partial class Module1
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-  static unsafe bool hlh(std._Iterator_base_aux* @this)
+  static unsafe bool _Iterator_base_aux_Has_container(std._Iterator_base_aux* @this)
   {
     int p1;
     p1 = (@this->_Mycont != null) ? 1 : 0;
@@ -142,7 +142,7 @@ internal partial class Module1
 
   static double sqrtl(double _X)
   {
-    double p1 = icl(_X);
+    double p1 = crt_sqrt(_X);
     return p1;
   }
 
@@ -154,7 +154,7 @@ internal partial class Module1
   static double pow(double _X, int _Y)
   {
     double p1;
-    p1 = hqi(_X, _Y);
+    p1 = _Pow_int(_X, _Y);
     return p1;
   }
 
@@ -165,12 +165,12 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void hmk(std.tr1.bad_weak_ptr* @this)
+  static unsafe void bad_weak_ptr_dtor(std.tr1.bad_weak_ptr* @this)
   {
-    cru((std.exception*) @this);
+    exception_dtor((std.exception*) @this);
   }
 
-  static unsafe void* hmm(std.tr1._Ref_count_base* @this, type_info* p1)
+  static unsafe void* _Ref_count_base_Get_deleter(std.tr1._Ref_count_base* @this, type_info* p1)
   {
     void* p2 = (void*) 0;
     return p2;
@@ -184,7 +184,7 @@ internal partial class Module1
   static unsafe void hmq(duza_tablica* @this)
   {
     fclose(@this->taxeta);
-    cqo(@this->wybrane_dane);
+    free(@this->wybrane_dane);
     remove(@this->nazwa_pliku_tymc_tym);
   }
 
@@ -207,7 +207,7 @@ internal partial class Module1
   static unsafe void hmw(duza_tablicachar* @this)
   {
     fclose(@this->taxeta);
-    cqo(@this->wybrane_dane);
+    free(@this->wybrane_dane);
     remove(@this->nazwa_pliku_tymc_tym);
   }
 
@@ -243,7 +243,7 @@ internal partial class Module1
 
   internal static unsafe void hni(Dane* @this)
   {
-    hov((std.vector*) @this);
+    vector_dtor((std.vector*) @this);
   }
 
   static unsafe int hnj(Dane* @this, int poczatek, int koniec)
@@ -268,9 +268,9 @@ internal partial class Module1
   {
     int p1;
     @this->l_probek = rozmiar;
-    how((std.vector*) @this, (uint) rozmiar);
+    vector_resize((std.vector*) @this, (uint) rozmiar);
     for (@this->ztry = 0; @this->ztry < rozmiar; @this->ztry = @this->ztry + 1)
-      *(hox((std.vector*) @this, (uint) @this->ztry)) = 0;
+      *(vector_op_Subscript((std.vector*) @this, (uint) @this->ztry)) = 0;
     hnj(@this, 0, (Int32) rozmiar);
     p1 = 1;
     return p1;
@@ -281,7 +281,7 @@ internal partial class Module1
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
     {
-      *(hox((std.vector*) @this, (uint) ktory)) = atom;
+      *(vector_op_Subscript((std.vector*) @this, (uint) ktory)) = atom;
       p1 = 1;
     }
     else
@@ -293,7 +293,7 @@ internal partial class Module1
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
-      p1 = *(hox((std.vector*) @this, (uint) ktory));
+      p1 = *(vector_op_Subscript((std.vector*) @this, (uint) ktory));
     else
       p1 = -1999;
     return p1;
@@ -336,7 +336,7 @@ internal partial class Module1
     if (1 == @this->dane_sgner)
     {
       for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        bufor[@this->ztry] = *(hox((std.vector*) @this, (uint) @this->ztry));
+        bufor[@this->ztry] = *(vector_op_Subscript((std.vector*) @this, (uint) @this->ztry));
       *rozmiark = @this->k - @this->p;
       p1 = 1;
     }
@@ -390,7 +390,7 @@ internal partial class Module1
     int p1;
     if (@this->l_probek > 0L)
     {
-      how((std.vector*) @this, 0u);
+      vector_resize((std.vector*) @this, 0u);
       @this->l_probek = 0L;
       @this->dane_sgner = 0;
       p1 = 1;
@@ -546,7 +546,7 @@ internal partial class Module1
       s = dlugosc * 4;
     else
       s = -1;
-    Int32* pomoBufor = (Int32*) dtf((uint) s);
+    Int32* pomoBufor = (Int32*) @new((uint) s);
     int p1;
     if (pomoBufor != null)
     {
@@ -740,14 +740,14 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void how(std.vector* @this, uint _Newsize)
+  static unsafe void vector_resize(std.vector* @this, uint _Newsize)
   {
-    how(@this, _Newsize, 0);
+    vector_resize(@this, _Newsize, 0);
   }
 
-  static unsafe int* hox(std.vector* @this, uint _Pos)
+  static unsafe int* vector_op_Subscript(std.vector* @this, uint _Pos)
   {
-    if (_Pos >= hoz(@this))
+    if (_Pos >= vector_size(@this))
       _invalid_parameter_noinfo();
     int* p1 = @this->_Myfirst + _Pos;
     return p1;
@@ -758,14 +758,14 @@ internal partial class Module1
     hpd((std.kw*) @this);
   }
 
-  static unsafe uint hoz(std.vector* @this)
+  static unsafe uint vector_size(std.vector* @this)
   {
     uint p1 = (uint) (@this->_Mylast - @this->_Myfirst);
     return p1;
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-  static unsafe bool hpa(std.vector* @this, uint _Capacity)
+  static unsafe bool vector_Buy(std.vector* @this, uint _Capacity)
   {
     @this->_Myfirst = null;
     @this->_Mylast = null;
@@ -775,11 +775,11 @@ internal partial class Module1
       p1 = false;
     else
     {
-      if (hph(@this) < _Capacity)
-        hpl();
+      if (vector_max_size(@this) < _Capacity)
+        vector_Xlen();
       else
       {
-        @this->_Myfirst = hpo(&@this->_Alval, _Capacity);
+        @this->_Myfirst = allocator_allocate(&@this->_Alval, _Capacity);
         @this->_Mylast = @this->_Myfirst;
         @this->_Myend = @this->_Myfirst + _Capacity;
       }
@@ -788,71 +788,71 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe void hpb(std.vector* @this)
+  static unsafe void vector_Tidy(std.vector* @this)
   {
     if (@this->_Myfirst != null)
     {
-      hpj(@this, @this->_Myfirst, @this->_Mylast);
-      hpn(&@this->_Alval, @this->_Myfirst, (uint) (@this->_Myend - @this->_Myfirst));
+      vector_Destroy(@this, @this->_Myfirst, @this->_Mylast);
+      allocator_deallocate(&@this->_Alval, @this->_Myfirst, (uint) (@this->_Myend - @this->_Myfirst));
     }
     @this->_Myfirst = null;
     @this->_Mylast = null;
     @this->_Myend = null;
   }
 
-  static unsafe std.allocator* hpe(std.allocator* @this)
+  static unsafe std.allocator* allocator_ctor(std.allocator* @this)
   {
     return @this;
   }
 
   [System.Runtime.CompilerServices.SpecialName]
-  static unsafe std.allocator* hpe(std.allocator* @this, std.allocator* p1)
+  static unsafe std.allocator* allocator_ctor(std.allocator* @this, std.allocator* p1)
   {
     return @this;
   }
 
-  static unsafe std._Vector_iterator* hpf(std.vector* @this, std._Vector_iterator* _Result)
+  static unsafe std._Vector_iterator* vector_begin(std.vector* @this, std._Vector_iterator* _Result)
   {
-    hpw(_Result, @this->_Myfirst, (std._Container_base_aux*) @this);
+    _Vector_iterator_ctor(_Result, @this->_Myfirst, (std._Container_base_aux*) @this);
     std._Vector_iterator* p1 = _Result;
     return p1;
   }
 
-  static unsafe std._Vector_iterator* hpg(std.vector* @this, std._Vector_iterator* _Result)
+  static unsafe std._Vector_iterator* vector_end(std.vector* @this, std._Vector_iterator* _Result)
   {
-    hpw(_Result, @this->_Mylast, (std._Container_base_aux*) @this);
+    _Vector_iterator_ctor(_Result, @this->_Mylast, (std._Container_base_aux*) @this);
     std._Vector_iterator* p1 = _Result;
     return p1;
   }
 
-  static unsafe uint hph(std.vector* @this)
+  static unsafe uint vector_max_size(std.vector* @this)
   {
-    uint p1 = hpu(&@this->_Alval);
+    uint p1 = allocator_max_size(&@this->_Alval);
     return p1;
   }
 
-  static unsafe void hpj(std.vector* @this, int* _First, int* _Last)
+  static unsafe void vector_Destroy(std.vector* @this, int* _First, int* _Last)
   {
-    hqk(_First, _Last, &@this->_Alval);
+    _Destroy_range(_First, _Last, &@this->_Alval);
   }
 
-  static unsafe void hpn(std.allocator* @this, int* _Ptr, uint __unnamed001)
+  static unsafe void allocator_deallocate(std.allocator* @this, int* _Ptr, uint __unnamed001)
   {
     delete(_Ptr);
   }
 
-  static unsafe int* hpo(std.allocator* @this, uint _Count)
+  static unsafe int* allocator_allocate(std.allocator* @this, uint _Count)
   {
-    int* p1 = hqp(_Count, null);
+    int* p1 = _Allocate(_Count, null);
     return p1;
   }
 
-  static unsafe void hpp(std.allocator_Aux_cont* @this, std._Aux_cont* _Ptr, uint __unnamed001)
+  static unsafe void allocator_deallocate(std.allocator_Aux_cont* @this, std._Aux_cont* _Ptr, uint __unnamed001)
   {
     delete(_Ptr);
   }
 
-  static unsafe uint hpr(std.vector* @this)
+  static unsafe uint vector_capacity(std.vector* @this)
   {
     int p1;
     if (@this->_Myfirst == null)
@@ -863,66 +863,66 @@ internal partial class Module1
     return p2;
   }
 
-  static unsafe int* hpt(std.vector* @this, int* _Ptr, uint _Count, int* _Val)
+  static unsafe int* vector_Ufill(std.vector* @this, int* _Ptr, uint _Count, int* _Val)
   {
-    hqu(_Ptr, _Count, _Val, &@this->_Alval);
+    _Uninit_fill_n(_Ptr, _Count, _Val, &@this->_Alval);
     int* p1 = _Ptr + _Count;
     return p1;
   }
 
-  static unsafe void how(std.vector* @this, uint _Newsize, int _Val)
+  static unsafe void vector_resize(std.vector* @this, uint _Newsize, int _Val)
   {
-    uint rozmiar = hoz(@this);
+    uint rozmiar = vector_size(@this);
     if (rozmiar < _Newsize)
     {
       std.vector nowy;
-      hpa(&nowy, _Newsize);
+      vector_Buy(&nowy, _Newsize);
       for (uint i = 0u; i < rozmiar; i++)
         nowy._Myfirst[i] = @this->_Myfirst[i];
-      nowy._Mylast = hpt(&nowy, nowy._Myfirst + rozmiar, _Newsize - rozmiar, &_Val);
-      hpb(@this);
+      nowy._Mylast = vector_Ufill(&nowy, nowy._Myfirst + rozmiar, _Newsize - rozmiar, &_Val);
+      vector_Tidy(@this);
       *@this = nowy;
     }
     else if (_Newsize < rozmiar)
     {
-      hpj(@this, @this->_Myfirst + _Newsize, @this->_Mylast);
+      vector_Destroy(@this, @this->_Myfirst + _Newsize, @this->_Mylast);
       @this->_Mylast = @this->_Myfirst + _Newsize;
     }
   }
 
-  static unsafe void hov(std.vector* @this)
+  static unsafe void vector_dtor(std.vector* @this)
   {
-    hpb(@this);
+    vector_Tidy(@this);
   }
 
-  static unsafe int* hqp(uint _Count, int* __unnamed001)
+  static unsafe int* _Allocate(uint _Count, int* __unnamed001)
   {
-    int* p1 = (int*) dtf(_Count * 4u);
+    int* p1 = (int*) @new(_Count * 4u);
     return p1;
   }
 
-  static unsafe void hqu(int* _First, uint _Count, int* _Val, std.allocator* __unnamed003)
+  static unsafe void _Uninit_fill_n(int* _First, uint _Count, int* _Val, std.allocator* __unnamed003)
   {
     for (; _Count > 0u; _Count--, _First++)
       *_First = *_Val;
   }
 
-  static unsafe void hqk(int* _First, int* _Last, std.allocator* __unnamed002)
+  static unsafe void _Destroy_range(int* _First, int* _Last, std.allocator* __unnamed002)
   {
   }
 
-  static unsafe uint hpu(std.allocator* @this)
+  static unsafe uint allocator_max_size(std.allocator* @this)
   {
     uint p1 = 0x3fffffffu;
     return p1;
   }
 
-  static void hpl()
+  static void vector_Xlen()
   {
     throw new InvalidOperationException("vector<T> too long");
   }
 
-  static unsafe std._Vector_iterator* hpw(std._Vector_iterator* @this, int* _Ptr, std._Container_base_aux* _Pvector)
+  static unsafe std._Vector_iterator* _Vector_iterator_ctor(std._Vector_iterator* @this, int* _Ptr, std._Container_base_aux* _Pvector)
   {
     @this->_Myptr = _Ptr;
     return @this;
@@ -932,7 +932,7 @@ internal partial class Module1
   {
   }
 
-  internal static unsafe void* dtf(uint _Size)
+  internal static unsafe void* @new(uint _Size)
   {
     void* p1 = (void*) System.Runtime.InteropServices.Marshal.AllocHGlobal((IntPtr) _Size);
     return p1;
@@ -943,12 +943,12 @@ internal partial class Module1
     System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr) @this);
   }
 
-  static unsafe void cqo(void* _Memory)
+  static unsafe void free(void* _Memory)
   {
     delete(_Memory);
   }
 
-  static double hqi(double _X, int _Y)
+  static double _Pow_int(double _X, int _Y)
   {
     uint wykladnik = (uint) (_Y >= 0 ? _Y : -_Y);
     double p1 = 1d;
@@ -960,7 +960,7 @@ internal partial class Module1
     return _Y < 0 ? 1d / p1 : p1;
   }
 
-  static unsafe void cru(std.exception* @this)
+  static unsafe void exception_dtor(std.exception* @this)
   {
   }
 }

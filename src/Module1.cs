@@ -134,7 +134,7 @@ internal partial class Module1
 
 	[DllImport("MSVCR90.dll", EntryPoint = "sqrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern double icl(double p0);
+	public static extern double crt_sqrt(double p0);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
