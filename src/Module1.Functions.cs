@@ -42,39 +42,39 @@ internal partial class Module1
     return t;
   }
 
-  static void hks()
+  static void init_YesNoMaybe_Yes()
   {
-    cmz = vc_attributes.YesNoMaybe.Yes;
+    YesNoMaybe_Yes = vc_attributes.YesNoMaybe.Yes;
   }
 
-  static void hkt()
+  static void init_YesNoMaybe_No()
   {
-    cmx = vc_attributes.YesNoMaybe.No;
+    YesNoMaybe_No = vc_attributes.YesNoMaybe.No;
   }
 
-  static void hku()
+  static void init_YesNoMaybe_Maybe()
   {
-    cmv = vc_attributes.YesNoMaybe.Maybe;
+    YesNoMaybe_Maybe = vc_attributes.YesNoMaybe.Maybe;
   }
 
-  static void hkv()
+  static void init_AccessType_NoAccess()
   {
-    cmt = vc_attributes.AccessType.NoAccess;
+    AccessType_NoAccess = vc_attributes.AccessType.NoAccess;
   }
 
-  static void hkw()
+  static void init_AccessType_Read()
   {
-    cmr = vc_attributes.AccessType.Read;
+    AccessType_Read = vc_attributes.AccessType.Read;
   }
 
-  static void hkx()
+  static void init_AccessType_Write()
   {
-    cmp = vc_attributes.AccessType.Write;
+    AccessType_Write = vc_attributes.AccessType.Write;
   }
 
-  static void hky()
+  static void init_AccessType_ReadWrite()
   {
-    cmn = vc_attributes.AccessType.ReadWrite;
+    AccessType_ReadWrite = vc_attributes.AccessType.ReadWrite;
   }
 
   static unsafe void* @new(uint __unnamed000, void* _Where)
@@ -135,9 +135,9 @@ internal partial class Module1
     return p1 != 0;
   }
 
-  static void hmg()
+  static void init_infinity()
   {
-    cmj = System.Double.PositiveInfinity;
+    infinity = System.Double.PositiveInfinity;
   }
 
   static double sqrtl(double _X)
@@ -146,9 +146,9 @@ internal partial class Module1
     return p1;
   }
 
-  static void hmh()
+  static void init_huge_val()
   {
-    cmh = cmj;
+    huge_val = infinity;
   }
 
   static double pow(double _X, int _Y)

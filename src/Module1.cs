@@ -64,23 +64,23 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static Plik PlikTestowy;
 
-	internal static vc_attributes.YesNoMaybe cmz;
+	internal static vc_attributes.YesNoMaybe YesNoMaybe_Yes;
 
-	internal static vc_attributes.YesNoMaybe cmx;
+	internal static vc_attributes.YesNoMaybe YesNoMaybe_No;
 
-	internal static vc_attributes.YesNoMaybe cmv;
+	internal static vc_attributes.YesNoMaybe YesNoMaybe_Maybe;
 
-	internal static vc_attributes.AccessType cmt;
+	internal static vc_attributes.AccessType AccessType_NoAccess;
 
-	internal static vc_attributes.AccessType cmr;
+	internal static vc_attributes.AccessType AccessType_Read;
 
-	internal static vc_attributes.AccessType cmp;
+	internal static vc_attributes.AccessType AccessType_Write;
 
-	internal static vc_attributes.AccessType cmn;
+	internal static vc_attributes.AccessType AccessType_ReadWrite;
 
-	internal static double cmj;
+	internal static double infinity;
 
-	internal static double cmh;
+	internal static double huge_val;
 
 	internal static int cmf;
 
