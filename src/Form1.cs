@@ -24,7 +24,7 @@ namespace BenfordSoundTester
 		{
 			InitializeComponent();
 			fixed (Plik* plik = &Module1.PlikTestowy)
-				Module1.hnv(plik);
+				Module1.inicjuj(plik);
 		}
 
 		private void buttonOpen_Click(object sender, EventArgs e)
@@ -47,7 +47,7 @@ namespace BenfordSoundTester
 			int wynik;
 			fixed (Plik* plik = &Module1.PlikTestowy)
 			fixed (streaminfo* info = &Module1.fileinfo)
-				wynik = Module1.hnw(plik, path, ref bufor, info);
+				wynik = Module1.otworz(plik, path, ref bufor, info);
 			if (wynik == 1 && Module1.fileinfo.NumOfChans > sizeof(lb) / sizeof(Dane))
 				wynik = -5;
 			if (wynik != 1)
@@ -59,8 +59,8 @@ namespace BenfordSoundTester
 			fixed (lb* kanaly = &Module1.ObservedData)
 			fixed (streaminfo* info = &Module1.fileinfo)
 			{
-				Module1.hoi(konwerter, (Dane*) kanaly, info);
-				Module1.hom(konwerter, ref bufor, (Dane*) kanaly, info);
+				Module1.przygotuj_kanaly(konwerter, (Dane*) kanaly, info);
+				Module1.rozdziel_kanaly(konwerter, ref bufor, (Dane*) kanaly, info);
 			}
 			Module1.file_opened = true;
 			numericChannel.Maximum = Module1.fileinfo.NumOfChans;
@@ -95,9 +95,9 @@ namespace BenfordSoundTester
 				Module1.SelectedData = (Dane*) kanaly + Module1.channel;
 				if (Module1.divider > 1)
 				{
-					if (Module1.hok(konwerter, Module1.SelectedData, przeliczone, Module1.divider) == -1)
+					if (Module1.usrednij_bloki(konwerter, Module1.SelectedData, przeliczone, Module1.divider) == -1)
 					{
-						MessageBox.Show(this, string.Format("The divider must be below the number of samples ({0}).", Module1.hnu(Module1.SelectedData)),
+						MessageBox.Show(this, string.Format("The divider must be below the number of samples ({0}).", Module1.liczba_elementow(Module1.SelectedData)),
 							Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						return;
 					}
@@ -106,25 +106,25 @@ namespace BenfordSoundTester
 				if (Module1.TeoreticDistribution == null)
 				{
 					Module1.TeoreticDistribution = (double*) Module1.@new(9 * sizeof(double));
-					Module1.hod(tester, Module1.TeoreticDistribution, 9);
+					Module1.rozklad_benforda(tester, Module1.TeoreticDistribution, 9);
 				}
-				int ilosc = Module1.hnu(Module1.SelectedData);
+				int ilosc = Module1.liczba_elementow(Module1.SelectedData);
 				wyniki.AppendLine(string.Format("Channel {0}, divider {1}: {2} samples tested", Module1.channel + 1, Module1.divider, ilosc));
 				if (!Module1.b_PartsDivision)
 				{
-					Module1.hoe(tester, 1, Module1.SelectedData, rozklad);
-					int suma = Module1.hnm(rozklad, 9);
+					Module1.licz_pierwsze_cyfry(tester, 1, Module1.SelectedData, rozklad);
+					int suma = Module1.odczytaj(rozklad, 9);
 					wyniki.AppendLine("Digit     Count     Share   Benford");
 					for (int cyfra = 1; cyfra <= 9; cyfra++)
 					{
-						int liczba = Module1.hnm(rozklad, cyfra - 1);
+						int liczba = Module1.odczytaj(rozklad, cyfra - 1);
 						wyniki.AppendLine(string.Format("{0,5}{1,10}{2,10:0.0000}{3,10:0.0000}", cyfra, liczba,
 							suma > 0 ? (double) liczba / suma : 0d, Module1.TeoreticDistribution[cyfra - 1]));
 					}
 					wyniki.AppendLine(TestValue(tester, rozklad, wynik, true));
 					double srednia = 0d, wariancja = 0d;
-					Module1.hof(tester, Module1.SelectedData, &srednia);
-					Module1.hog(tester, Module1.SelectedData, srednia, &wariancja);
+					Module1.oblicz_srednia(tester, Module1.SelectedData, &srednia);
+					Module1.oblicz_wariancje(tester, Module1.SelectedData, srednia, &wariancja);
 					wyniki.AppendLine(string.Format("Mean: {0:G6}", srednia));
 					wyniki.AppendLine(string.Format("Variance: {0:G6}", wariancja));
 				}
@@ -135,15 +135,15 @@ namespace BenfordSoundTester
 					{
 						Module1.start = (int) ((long) i * ilosc / Module1.n);
 						Module1.end = (int) ((long) (i + 1) * ilosc / Module1.n);
-						Module1.hnk(&czesc, Module1.end - Module1.start);
+						Module1.utworz(&czesc, Module1.end - Module1.start);
 						for (int probka = Module1.start; probka < Module1.end; probka++)
-							Module1.hnl(&czesc, Module1.hnm(Module1.SelectedData, probka), probka - Module1.start);
-						Module1.hoe(tester, 1, &czesc, rozklad);
+							Module1.wpisz(&czesc, Module1.odczytaj(Module1.SelectedData, probka), probka - Module1.start);
+						Module1.licz_pierwsze_cyfry(tester, 1, &czesc, rozklad);
 						wyniki.AppendLine(string.Format("Part {0}: {1} to {2}: {3}", i + 1, Module1.start, Module1.end,
 							TestValue(tester, rozklad, wynik, false)));
-						Module1.hnt(&czesc);
+						Module1.wyczysc(&czesc);
 					}
-					Module1.hni(&czesc);
+					Module1.usun(&czesc);
 				}
 			}
 			textResults.Text = wyniki.ToString();
@@ -156,20 +156,20 @@ namespace BenfordSoundTester
 		{
 			if (radioChi.Checked)
 			{
-				Module1.hoa(tester, rozklad, Module1.TeoreticDistribution, 9, wynik);
+				Module1.chi_kwadrat(tester, rozklad, Module1.TeoreticDistribution, 9, wynik);
 				return string.Format("Chi-square: {0:G6}", *wynik);
 			}
 			if (radioMad.Checked)
 			{
-				Module1.hoc(tester, rozklad, Module1.TeoreticDistribution, wynik);
+				Module1.mad(tester, rozklad, Module1.TeoreticDistribution, wynik);
 				return string.Format("MAD: {0:G6}", *wynik);
 			}
 			int cyfra = (int) numericDigit.Value;
-			if (Module1.hob(tester, rozklad, Module1.TeoreticDistribution, 9, cyfra, wynik) == -1)
+			if (Module1.test_z(tester, rozklad, Module1.TeoreticDistribution, 9, cyfra, wynik) == -1)
 				return "Z: no first digit counted";
 			string tekst = string.Format("Z for digit {0}: {1:G6}", cyfra, *wynik);
 			double poziom;
-			if (plevel && Module1.hoh(tester, *wynik, 0d, 1d, &poziom) == 1)
+			if (plevel && Module1.poziom_p(tester, *wynik, 0d, 1d, &poziom) == 1)
 				tekst += string.Format(", p-level: {0:G6}", poziom);
 			return tekst;
 		}

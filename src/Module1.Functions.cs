@@ -181,72 +181,72 @@ internal partial class Module1
     cmf = 32;
   }
 
-  static unsafe void hmq(duza_tablica* @this)
+  static unsafe void usun(duza_tablica* @this)
   {
     fclose(@this->taxeta);
     free(@this->wybrane_dane);
     remove(@this->nazwa_pliku_tymc_tym);
   }
 
-  static unsafe void hmt(duza_tablica* @this, double* blok, int nr_bloku, int brozmiar)
+  static unsafe void zapisz_blok(duza_tablica* @this, double* blok, int nr_bloku, int brozmiar)
   {
     if (0 == fseek(@this->taxeta, nr_bloku * brozmiar * 8, 0))
-      hmu(@this);
+      blad(@this);
     if (0 == fwrite(blok, 8u, (UInt32) brozmiar, @this->taxeta))
-      hmu(@this);
+      blad(@this);
     if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
-      hmu(@this);
+      blad(@this);
     if (0 == fread(@this->wybrane_dane, 8u, (UInt32) @this->l_el, @this->taxeta))
-      hmu(@this);
+      blad(@this);
   }
 
-  static unsafe void hmu(duza_tablica* @this)
+  static unsafe void blad(duza_tablica* @this)
   {
   }
 
-  static unsafe void hmw(duza_tablicachar* @this)
+  static unsafe void usun(duza_tablicachar* @this)
   {
     fclose(@this->taxeta);
     free(@this->wybrane_dane);
     remove(@this->nazwa_pliku_tymc_tym);
   }
 
-  static unsafe void hmz(duza_tablicachar* @this, SByte* blok, int nr_bloku, int brozmiar)
+  static unsafe void zapisz_blok(duza_tablicachar* @this, SByte* blok, int nr_bloku, int brozmiar)
   {
     if (0 == fseek(@this->taxeta, nr_bloku * brozmiar, 0))
-      hna(@this);
+      blad(@this);
     if (0 == fwrite(blok, 1u, (UInt32) brozmiar, @this->taxeta))
-      hna(@this);
+      blad(@this);
     if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
-      hna(@this);
+      blad(@this);
     if (0 == fread(@this->wybrane_dane, 1u, (UInt32) @this->l_el, @this->taxeta))
-      hna(@this);
+      blad(@this);
   }
 
-  static unsafe void hna(duza_tablicachar* @this)
+  static unsafe void blad(duza_tablicachar* @this)
   {
   }
 
-  static unsafe void hnc(duza_tablicashort* @this)
+  static unsafe void zamknij(duza_tablicashort* @this)
   {
     if (0 == fseek(@this->taxeta, @this->wielkosc_bufora * @this->l_el * 2, 0))
-      hng(@this);
+      blad(@this);
     if (0 == fwrite(@this->wybrane_dane, 2u, (UInt32) @this->l_el, @this->taxeta))
-      hng(@this);
+      blad(@this);
     fclose(@this->taxeta);
     delete(@this->wybrane_dane);
   }
 
-  static unsafe void hng(duza_tablicashort* @this)
+  static unsafe void blad(duza_tablicashort* @this)
   {
   }
 
-  internal static unsafe void hni(Dane* @this)
+  internal static unsafe void usun(Dane* @this)
   {
     vector_dtor((std.vector*) @this);
   }
 
-  static unsafe int hnj(Dane* @this, int poczatek, int koniec)
+  static unsafe int ustaw_zakres(Dane* @this, int poczatek, int koniec)
   {
     int p1;
     if (poczatek >= 0 && koniec >= 0 && poczatek <= koniec && (long) koniec <= @this->l_probek)
@@ -264,19 +264,19 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hnk(Dane* @this, long rozmiar)
+  internal static unsafe int utworz(Dane* @this, long rozmiar)
   {
     int p1;
     @this->l_probek = rozmiar;
     vector_resize((std.vector*) @this, (uint) rozmiar);
     for (@this->ztry = 0; @this->ztry < rozmiar; @this->ztry = @this->ztry + 1)
       *(vector_op_Subscript((std.vector*) @this, (uint) @this->ztry)) = 0;
-    hnj(@this, 0, (Int32) rozmiar);
+    ustaw_zakres(@this, 0, (Int32) rozmiar);
     p1 = 1;
     return p1;
   }
 
-  internal static unsafe int hnl(Dane* @this, int atom, long ktory)
+  internal static unsafe int wpisz(Dane* @this, int atom, long ktory)
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
@@ -289,7 +289,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hnm(Dane* @this, long ktory)
+  internal static unsafe int odczytaj(Dane* @this, long ktory)
   {
     int p1;
     if (ktory >= 0 && ktory < @this->l_probek)
@@ -299,13 +299,13 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnn(Dane* @this, Int32* dane)
+  static unsafe int pobierz(Dane* @this, Int32* dane)
   {
     int p1;
     if (1 == @this->dane_sgner)
     {
       for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        dane[@this->ztry] = hnm(@this, @this->ztry);
+        dane[@this->ztry] = odczytaj(@this, @this->ztry);
       p1 = 1;
     }
     else
@@ -313,14 +313,14 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hno(Dane* @this, Int32* dane)
+  static unsafe int wstaw(Dane* @this, Int32* dane)
   {
     int z;
     if (1 == @this->dane_sgner)
     {
       for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
       {
-        if (1 != hnl(@this, dane[@this->ztry], @this->ztry))
+        if (1 != wpisz(@this, dane[@this->ztry], @this->ztry))
           return -2;
       }
       z = 1;
@@ -330,7 +330,7 @@ internal partial class Module1
     return z;
   }
 
-  static unsafe int hnp(Dane* @this, Int32* bufor, Int32* rozmiark)
+  static unsafe int kopiuj(Dane* @this, Int32* bufor, Int32* rozmiark)
   {
     int p1 = 0;
     if (1 == @this->dane_sgner)
@@ -343,15 +343,15 @@ internal partial class Module1
     return p1;
   }
 
-  static unsafe int hnp(Dane* @this, Dane* zrodlo, Dane* cel)
+  static unsafe int kopiuj(Dane* @this, Dane* zrodlo, Dane* cel)
   {
-    int ilosc = hnu(zrodlo);
+    int ilosc = liczba_elementow(zrodlo);
     int p1;
-    if (hnk(cel, (Int64) ilosc) > 0)
+    if (utworz(cel, (Int64) ilosc) > 0)
     {
-      hnj(cel, 0, ilosc);
+      ustaw_zakres(cel, 0, ilosc);
       for (int i = 0; i < ilosc; i++)
-        hnl(cel, hnm(zrodlo, i), i);
+        wpisz(cel, odczytaj(zrodlo, i), i);
       p1 = 1;
     }
     else
@@ -371,13 +371,13 @@ internal partial class Module1
     return z;
   }
 
-  static unsafe int hns(Dane* @this)
+  static unsafe int zeruj(Dane* @this)
   {
     int p1;
     if (1 == @this->dane_sgner)
     {
       for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        hnl(@this, 0, @this->ztry);
+        wpisz(@this, 0, @this->ztry);
       p1 = 1;
     }
     else
@@ -385,7 +385,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hnt(Dane* @this)
+  internal static unsafe int wyczysc(Dane* @this)
   {
     int p1;
     if (@this->l_probek > 0L)
@@ -400,19 +400,19 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hnu(Dane* @this)
+  internal static unsafe int liczba_elementow(Dane* @this)
   {
     int z = (Int32) @this->l_probek;
     return z;
   }
 
-  internal static unsafe Plik* hnv(Plik* @this)
+  internal static unsafe Plik* inicjuj(Plik* @this)
   {
     @this->isplik = 0;
     return @this;
   }
 
-  internal static unsafe int hnw(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
+  internal static unsafe int otworz(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
   {
     Buffer = System.IO.File.ReadAllBytes(nazwa);
     int p1;
@@ -466,7 +466,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hoa(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
+  internal static unsafe int chi_kwadrat(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
   {
     int p1;
     if (il_kat > 0)
@@ -474,11 +474,11 @@ internal partial class Module1
       double suma = 0d;
       *(wynik) = 0d;
       for (int i = 0; i < il_kat; i++)
-        suma = suma + hnm(empir, i);
+        suma = suma + odczytaj(empir, i);
       for (int i = 0; i < il_kat; i++)
       {
         double oczekiwana = teoret[i] * suma * 1d;
-        double roznica = hnm(empir, i) - oczekiwana;
+        double roznica = odczytaj(empir, i) - oczekiwana;
         *(wynik) = *(wynik) + roznica * roznica * 1d / oczekiwana;
       }
       p1 = 1;
@@ -488,15 +488,15 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hob(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
+  internal static unsafe int test_z(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
   {
     int suma = 0;
     for (int i = 0; i < il_kat; i++)
-      suma = suma + hnm(empir, i);
+      suma = suma + odczytaj(empir, i);
     int p1;
     if (suma > 0)
     {
-      double roznica = (double) hnm(empir, cyfra - 1) / suma * 1d - teoret[cyfra - 1];
+      double roznica = (double) odczytaj(empir, cyfra - 1) / suma * 1d - teoret[cyfra - 1];
       double odchstd = teoret[cyfra - 1] * (1d - teoret[cyfra - 1]) / suma * 1d;
       odchstd = sqrt(odchstd);
       *(wynik) = roznica / odchstd;
@@ -507,18 +507,18 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hoc(Tester* @this, Dane* empir, double* teoret, double* wynik)
+  internal static unsafe int mad(Tester* @this, Dane* empir, double* teoret, double* wynik)
   {
     double suma = 0d;
     double odchylenie = 0d;
     double oczekiwana = 0d;
     *(wynik) = 0d;
     for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
-      suma = suma + hnm(empir, @this->zakres);
+      suma = suma + odczytaj(empir, @this->zakres);
     for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
     {
       oczekiwana = teoret[@this->zakres] * suma * 1d;
-      odchylenie = (hnm(empir, @this->zakres) - oczekiwana * 1d) / oczekiwana * 1d;
+      odchylenie = (odczytaj(empir, @this->zakres) - oczekiwana * 1d) / oczekiwana * 1d;
       if (odchylenie < 0d)
         odchylenie = -odchylenie;
       *(wynik) = *(wynik) + odchylenie;
@@ -528,7 +528,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hod(Tester* @this, double* rozklad, int il_cyfr)
+  internal static unsafe int rozklad_benforda(Tester* @this, double* rozklad, int il_cyfr)
   {
     for (@this->zakres = 1; @this->zakres <= il_cyfr; @this->zakres = @this->zakres + 1)
       rozklad[@this->zakres - 1] = log10(1d + 1d / @this->zakres * 1d);
@@ -536,7 +536,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hoe(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
+  internal static unsafe int licz_pierwsze_cyfry(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
   {
     double index = pow(10d, ilosc);
     int ilosc_kat = (Int32) index;
@@ -552,9 +552,9 @@ internal partial class Module1
     {
       for (@this->zakres = 0; @this->zakres < ilosc_kat; @this->zakres = @this->zakres + 1)
         pomoBufor[@this->zakres] = 0;
-      for (int i = 0; i < hnu(dane); i++)
+      for (int i = 0; i < liczba_elementow(dane); i++)
       {
-        int ilcyfr = hnm(dane, i);
+        int ilcyfr = odczytaj(dane, i);
         if (0 != ilcyfr)
         {
           if (ilcyfr < 0)
@@ -566,15 +566,15 @@ internal partial class Module1
         else
           pomoBufor[ilosc_kat - 1] = pomoBufor[ilosc_kat - 1] + 1;
       }
-      if (hnk(rozklad, (Int64) ilosc_kat) != 0)
+      if (utworz(rozklad, (Int64) ilosc_kat) != 0)
       {
         int suma = 0;
         for (int iterator = 0; iterator < 9; iterator++)
         {
-          hnl(rozklad, pomoBufor[iterator], iterator);
-          suma = suma + hnm(rozklad, iterator);
+          wpisz(rozklad, pomoBufor[iterator], iterator);
+          suma = suma + odczytaj(rozklad, iterator);
         }
-        hnl(rozklad, suma, 9L);
+        wpisz(rozklad, suma, 9L);
         p1 = 1;
       }
       else
@@ -586,15 +586,15 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hof(Tester* @this, Dane* dane, double* srednia)
+  internal static unsafe int oblicz_srednia(Tester* @this, Dane* dane, double* srednia)
   {
-    int zakres = hnu(dane);
+    int zakres = liczba_elementow(dane);
     int p1;
     if (zakres > 0)
     {
       *(srednia) = 0d;
       for (int i = 0; i < zakres; i++)
-        *(srednia) = *(srednia) + hnm(dane, i);
+        *(srednia) = *(srednia) + odczytaj(dane, i);
       *(srednia) = *(srednia) / zakres * 1d;
       p1 = 1;
     }
@@ -603,16 +603,16 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hog(Tester* @this, Dane* dane, double srednia, double* wariancja)
+  internal static unsafe int oblicz_wariancje(Tester* @this, Dane* dane, double srednia, double* wariancja)
   {
-    int zakres = hnu(dane);
+    int zakres = liczba_elementow(dane);
     *(wariancja) = 0d;
     int p1;
     if (zakres > 0)
     {
       for (int i = 0; i < zakres; i++)
       {
-        double roznica = hnm(dane, i) - srednia;
+        double roznica = odczytaj(dane, i) - srednia;
         *(wariancja) = *(wariancja) + roznica * roznica;
       }
       *(wariancja) = *(wariancja) / zakres;
@@ -623,7 +623,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hoh(Tester* @this, double x, double srednia, double odchstd, double* plevel)
+  internal static unsafe int poziom_p(Tester* @this, double x, double srednia, double odchstd, double* plevel)
   {
     int p1;
     if (odchstd > 0d)
@@ -638,31 +638,31 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hoi(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
+  internal static unsafe int przygotuj_kanaly(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
   {
     for (int kanal = 0; kanal < fileinfo->NumOfChans; kanal++)
     {
-      hnk(kanaly + kanal, fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans);
-      hnj(kanaly + kanal, 0, (Int32) (fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans));
+      utworz(kanaly + kanal, fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans);
+      ustaw_zakres(kanaly + kanal, 0, (Int32) (fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans));
       fileinfo->probe_len = fileinfo->data_len / fileinfo->NumOfChans / fileinfo->bytespersample;
     }
     int p1 = 1;
     return p1;
   }
 
-  internal static unsafe int hoj(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  internal static unsafe int sumuj_bloki(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
   {
-    int zakres = hnu(dane);
+    int zakres = liczba_elementow(dane);
     double srednia = 0d;
     int p1;
-    if (interwal > 0 && interwal < zakres && hnu(wynik) > zakres / interwal)
+    if (interwal > 0 && interwal < zakres && liczba_elementow(wynik) > zakres / interwal)
     {
       @this->ilcyfr = 0;
       while (@this->ilcyfr < zakres)
       {
         for (@this->iterator = @this->ilcyfr; @this->iterator < @this->ilcyfr + interwal && @this->iterator < zakres; @this->iterator = @this->iterator + 1)
-          srednia = srednia + hnm(dane, @this->iterator);
-        hnl(wynik, (Int32) srednia, @this->ilcyfr / interwal);
+          srednia = srednia + odczytaj(dane, @this->iterator);
+        wpisz(wynik, (Int32) srednia, @this->ilcyfr / interwal);
         srednia = 0d;
         @this->ilcyfr = @this->ilcyfr + interwal;
       }
@@ -673,22 +673,22 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hok(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
+  internal static unsafe int usrednij_bloki(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
   {
-    int zakres = hnu(dane);
+    int zakres = liczba_elementow(dane);
     double srednia = 0d;
     int p1;
     if (interwal > 0 && interwal < zakres)
     {
-      hnk(wynik, (Int64) (zakres / interwal));
+      utworz(wynik, (Int64) (zakres / interwal));
       for (@this->ilcyfr = 0; @this->ilcyfr < zakres; @this->ilcyfr = @this->ilcyfr + interwal)
       {
         for (@this->iterator = 0; @this->iterator < interwal; @this->iterator = @this->iterator + 1)
         {
-          double probka = hnm(dane, @this->ilcyfr + @this->iterator);
+          double probka = odczytaj(dane, @this->ilcyfr + @this->iterator);
           srednia = srednia + probka;
         }
-        hnl(wynik, (Int32) (srednia / interwal * 1000d), @this->ilcyfr / interwal);
+        wpisz(wynik, (Int32) (srednia / interwal * 1000d), @this->ilcyfr / interwal);
         srednia = 0d;
       }
       p1 = 1;
@@ -698,7 +698,7 @@ internal partial class Module1
     return p1;
   }
 
-  internal static unsafe int hom(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
+  internal static unsafe int rozdziel_kanaly(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
   {
     if (2 == fileinfo->bytespersample)
     {
@@ -709,7 +709,7 @@ internal partial class Module1
         {
           long pozycja = poczatek + kanal * fileinfo->bytespersample;
           short wartosc = (short) (Buffer[(int) (pozycja + 28L + fileinfo->fmt_chunk_len)] | Buffer[(int) (pozycja + 29L + fileinfo->fmt_chunk_len)] << 8);
-          hnl(kanaly + kanal, wartosc, probka);
+          wpisz(kanaly + kanal, wartosc, probka);
         }
       }
     }
@@ -721,7 +721,7 @@ internal partial class Module1
         for (long kanal = 0L; kanal < fileinfo->NumOfChans; kanal++)
         {
           long pozycja = poczatek + kanal * fileinfo->bytespersample;
-          hnl(kanaly + kanal, Buffer[(int) (pozycja + 28L + fileinfo->fmt_chunk_len)], probka);
+          wpisz(kanaly + kanal, Buffer[(int) (pozycja + 28L + fileinfo->fmt_chunk_len)], probka);
         }
       }
     }

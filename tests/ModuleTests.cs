@@ -38,17 +38,17 @@ public unsafe class ModuleTests : IDisposable
 	static Dane Dane(int[] probki)
 	{
 		Dane d = new Dane();
-		Module1.hnk(&d, probki.Length);
+		Module1.utworz(&d, probki.Length);
 		for (int i = 0; i < probki.Length; i++)
-			Module1.hnl(&d, probki[i], i);
+			Module1.wpisz(&d, probki[i], i);
 		return d;
 	}
 
 	static int[] Wartosci(Dane* d)
 	{
-		int[] wartosci = new int[Module1.hnu(d)];
+		int[] wartosci = new int[Module1.liczba_elementow(d)];
 		for (int i = 0; i < wartosci.Length; i++)
-			wartosci[i] = Module1.hnm(d, i);
+			wartosci[i] = Module1.odczytaj(d, i);
 		return wartosci;
 	}
 
@@ -62,12 +62,12 @@ public unsafe class ModuleTests : IDisposable
 			.Concat(new int[5]).ToArray();
 	}
 
-	static int Hnw(byte[] dane)
+	static int Wczytaj(byte[] dane)
 	{
 		Plik plik = new Plik();
 		streaminfo info;
 		byte[] bufor = null;
-		return Module1.hnw(&plik, Zapisz(dane), ref bufor, &info);
+		return Module1.otworz(&plik, Zapisz(dane), ref bufor, &info);
 	}
 
 	[Fact]
@@ -77,12 +77,12 @@ public unsafe class ModuleTests : IDisposable
 		Plik plik = new Plik();
 		streaminfo info;
 		byte[] bufor = null;
-		Assert.Equal(1, Module1.hnw(Module1.hnv(&plik), Zapisz(Wav(probki, 2)), ref bufor, &info));
+		Assert.Equal(1, Module1.otworz(Module1.inicjuj(&plik), Zapisz(Wav(probki, 2)), ref bufor, &info));
 		Assert.Equal(new[] { 2, 8000, 16, 3 }, new[] { info.NumOfChans, info.SamplesPerSec, info.bitspersample, info.probe_len });
 		Konwerter konwerter = new Konwerter();
 		lb kanaly = new lb();
-		Module1.hoi(&konwerter, (Dane*) &kanaly, &info);
-		Module1.hom(&konwerter, ref bufor, (Dane*) &kanaly, &info);
+		Module1.przygotuj_kanaly(&konwerter, (Dane*) &kanaly, &info);
+		Module1.rozdziel_kanaly(&konwerter, ref bufor, (Dane*) &kanaly, &info);
 		for (int kanal = 0; kanal < 2; kanal++)
 		{
 			Dane* dane = (Dane*) &kanaly + kanal;
@@ -94,19 +94,19 @@ public unsafe class ModuleTests : IDisposable
 	public void RefusesWhatIsNotPcmWav()
 	{
 		byte[] wav = Wav(new short[8], 1);
-		Assert.Equal(-1, Hnw(wav.Take(40).ToArray()));
+		Assert.Equal(-1, Wczytaj(wav.Take(40).ToArray()));
 		byte[] zly = (byte[]) wav.Clone();
 		zly[0] = (byte) 'X';
-		Assert.Equal(-2, Hnw(zly));
+		Assert.Equal(-2, Wczytaj(zly));
 		zly = (byte[]) wav.Clone();
 		zly[8] = (byte) 'X';
-		Assert.Equal(-3, Hnw(zly));
+		Assert.Equal(-3, Wczytaj(zly));
 		zly = (byte[]) wav.Clone();
 		zly[20] = 3;
-		Assert.Equal(-4, Hnw(zly));
+		Assert.Equal(-4, Wczytaj(zly));
 		zly = (byte[]) wav.Clone();
 		zly[22] = 0;
-		Assert.Equal(-4, Hnw(zly));
+		Assert.Equal(-4, Wczytaj(zly));
 	}
 
 	[Fact]
@@ -114,20 +114,20 @@ public unsafe class ModuleTests : IDisposable
 	{
 		Tester tester = new Tester();
 		double* teoret = stackalloc double[9];
-		Module1.hod(&tester, teoret, 9);
+		Module1.rozklad_benforda(&tester, teoret, 9);
 		Dane dane = Dane(Probki());
 		Dane rozklad = new Dane();
-		Assert.Equal(1, Module1.hoe(&tester, 1, &dane, &rozklad));
+		Assert.Equal(1, Module1.licz_pierwsze_cyfry(&tester, 1, &dane, &rozklad));
 		Assert.Equal(liczby.Concat(new[] { 100 }), Wartosci(&rozklad));
 		double wynik;
-		Module1.hoa(&tester, &rozklad, teoret, 9, &wynik);
+		Module1.chi_kwadrat(&tester, &rozklad, teoret, 9, &wynik);
 		Assert.Equal(liczby.Select((c, i) => Math.Pow(c - benford[i] * 100, 2) / (benford[i] * 100)).Sum(), wynik, 9);
-		Module1.hoc(&tester, &rozklad, teoret, &wynik);
+		Module1.mad(&tester, &rozklad, teoret, &wynik);
 		Assert.Equal(liczby.Select((c, i) => Math.Abs(c - benford[i] * 100) / (benford[i] * 100)).Average(), wynik, 9);
 		// Two leading digits: 123 begins with 12, not with 1.
 		dane = Dane(new[] { 123 });
-		Module1.hoe(&tester, 2, &dane, &rozklad);
-		Assert.Equal(0, Module1.hnm(&rozklad, 0));
+		Module1.licz_pierwsze_cyfry(&tester, 2, &dane, &rozklad);
+		Assert.Equal(0, Module1.odczytaj(&rozklad, 0));
 	}
 
 	[Fact]
@@ -135,20 +135,20 @@ public unsafe class ModuleTests : IDisposable
 	{
 		Tester tester = new Tester();
 		double* teoret = stackalloc double[9];
-		Module1.hod(&tester, teoret, 9);
+		Module1.rozklad_benforda(&tester, teoret, 9);
 		Dane dane = Dane(Probki());
 		Dane rozklad = new Dane();
-		Module1.hoe(&tester, 1, &dane, &rozklad);
+		Module1.licz_pierwsze_cyfry(&tester, 1, &dane, &rozklad);
 		double z, plevel;
-		Assert.Equal(1, Module1.hob(&tester, &rozklad, teoret, 9, 2, &z));
+		Assert.Equal(1, Module1.test_z(&tester, &rozklad, teoret, 9, 2, &z));
 		double oczekiwane = (0.18 - benford[1]) / Math.Sqrt(benford[1] * (1 - benford[1]) / 100);
 		Assert.Equal(oczekiwane, z, 9);
-		Module1.hoh(&tester, z, 0, 1, &plevel);
+		Module1.poziom_p(&tester, z, 0, 1, &plevel);
 		Assert.Equal(Math.Exp(-z * z / 2) / Math.Sqrt(2 * Math.PI), plevel, 9);
 
 		Dane zera = Dane(new int[10]);
-		Module1.hoe(&tester, 1, &zera, &rozklad);
-		Assert.Equal(-1, Module1.hob(&tester, &rozklad, teoret, 9, 1, &z));
+		Module1.licz_pierwsze_cyfry(&tester, 1, &zera, &rozklad);
+		Assert.Equal(-1, Module1.test_z(&tester, &rozklad, teoret, 9, 1, &z));
 	}
 
 	[Fact]
@@ -157,11 +157,11 @@ public unsafe class ModuleTests : IDisposable
 		Konwerter konwerter = new Konwerter();
 		Dane dane = Dane(new[] { 1, 2, 3, 4, 5, 6, 7 });
 		Dane wynik = new Dane();
-		Assert.Equal(1, Module1.hok(&konwerter, &dane, &wynik, 2));
+		Assert.Equal(1, Module1.usrednij_bloki(&konwerter, &dane, &wynik, 2));
 		Assert.Equal(new[] { 1500, 3500, 5500 }, Wartosci(&wynik));
-		Assert.Equal(-1, Module1.hok(&konwerter, &dane, &wynik, 7));
+		Assert.Equal(-1, Module1.usrednij_bloki(&konwerter, &dane, &wynik, 7));
 		wynik = Dane(new int[4]);
-		Assert.Equal(1, Module1.hoj(&konwerter, &dane, &wynik, 2));
+		Assert.Equal(1, Module1.sumuj_bloki(&konwerter, &dane, &wynik, 2));
 		Assert.Equal(new[] { 3, 7, 11, 7 }, Wartosci(&wynik));
 	}
 
@@ -171,8 +171,8 @@ public unsafe class ModuleTests : IDisposable
 		Tester tester = new Tester();
 		Dane dane = Dane(new[] { 2, 4, 4, 4, 5, 5, 7, 9 });
 		double srednia, wariancja;
-		Module1.hof(&tester, &dane, &srednia);
-		Module1.hog(&tester, &dane, srednia, &wariancja);
+		Module1.oblicz_srednia(&tester, &dane, &srednia);
+		Module1.oblicz_wariancje(&tester, &dane, srednia, &wariancja);
 		Assert.Equal(5d, srednia);
 		Assert.Equal(4d, wariancja);
 	}
