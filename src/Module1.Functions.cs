@@ -183,20 +183,20 @@ internal partial class Module1
 
   static unsafe void usun(duza_tablica* @this)
   {
-    fclose(@this->taxeta);
+    fclose(@this->plik);
     free(@this->wybrane_dane);
-    remove(@this->nazwa_pliku_tymc_tym);
+    remove(@this->nazwa_pliku_tymczasowego);
   }
 
   static unsafe void zapisz_blok(duza_tablica* @this, double* blok, int nr_bloku, int brozmiar)
   {
-    if (0 == fseek(@this->taxeta, nr_bloku * brozmiar * 8, 0))
+    if (0 == fseek(@this->plik, nr_bloku * brozmiar * 8, 0))
       blad(@this);
-    if (0 == fwrite(blok, 8u, (UInt32) brozmiar, @this->taxeta))
+    if (0 == fwrite(blok, 8u, (UInt32) brozmiar, @this->plik))
       blad(@this);
-    if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
+    if (0 == fseek(@this->plik, @this->l_el * @this->wielkosc_bufora, 0))
       blad(@this);
-    if (0 == fread(@this->wybrane_dane, 8u, (UInt32) @this->l_el, @this->taxeta))
+    if (0 == fread(@this->wybrane_dane, 8u, (UInt32) @this->l_el, @this->plik))
       blad(@this);
   }
 
@@ -206,20 +206,20 @@ internal partial class Module1
 
   static unsafe void usun(duza_tablicachar* @this)
   {
-    fclose(@this->taxeta);
+    fclose(@this->plik);
     free(@this->wybrane_dane);
-    remove(@this->nazwa_pliku_tymc_tym);
+    remove(@this->nazwa_pliku_tymczasowego);
   }
 
   static unsafe void zapisz_blok(duza_tablicachar* @this, SByte* blok, int nr_bloku, int brozmiar)
   {
-    if (0 == fseek(@this->taxeta, nr_bloku * brozmiar, 0))
+    if (0 == fseek(@this->plik, nr_bloku * brozmiar, 0))
       blad(@this);
-    if (0 == fwrite(blok, 1u, (UInt32) brozmiar, @this->taxeta))
+    if (0 == fwrite(blok, 1u, (UInt32) brozmiar, @this->plik))
       blad(@this);
-    if (0 == fseek(@this->taxeta, @this->l_el * @this->wielkosc_bufora, 0))
+    if (0 == fseek(@this->plik, @this->l_el * @this->wielkosc_bufora, 0))
       blad(@this);
-    if (0 == fread(@this->wybrane_dane, 1u, (UInt32) @this->l_el, @this->taxeta))
+    if (0 == fread(@this->wybrane_dane, 1u, (UInt32) @this->l_el, @this->plik))
       blad(@this);
   }
 
@@ -229,11 +229,11 @@ internal partial class Module1
 
   static unsafe void zamknij(duza_tablicashort* @this)
   {
-    if (0 == fseek(@this->taxeta, @this->wielkosc_bufora * @this->l_el * 2, 0))
+    if (0 == fseek(@this->plik, @this->wielkosc_bufora * @this->l_el * 2, 0))
       blad(@this);
-    if (0 == fwrite(@this->wybrane_dane, 2u, (UInt32) @this->l_el, @this->taxeta))
+    if (0 == fwrite(@this->wybrane_dane, 2u, (UInt32) @this->l_el, @this->plik))
       blad(@this);
-    fclose(@this->taxeta);
+    fclose(@this->plik);
     delete(@this->wybrane_dane);
   }
 
@@ -253,12 +253,12 @@ internal partial class Module1
     {
       @this->p = poczatek;
       @this->k = koniec;
-      @this->dane_sgner = 1;
+      @this->zakres_ok = 1;
       p1 = 1;
     }
     else
     {
-      @this->dane_sgner = 0;
+      @this->zakres_ok = 0;
       p1 = -1;
     }
     return p1;
@@ -269,8 +269,8 @@ internal partial class Module1
     int p1;
     @this->l_probek = rozmiar;
     vector_resize((std.vector*) @this, (uint) rozmiar);
-    for (@this->ztry = 0; @this->ztry < rozmiar; @this->ztry = @this->ztry + 1)
-      *(vector_op_Subscript((std.vector*) @this, (uint) @this->ztry)) = 0;
+    for (@this->indeks = 0; @this->indeks < rozmiar; @this->indeks = @this->indeks + 1)
+      *(vector_op_Subscript((std.vector*) @this, (uint) @this->indeks)) = 0;
     ustaw_zakres(@this, 0, (Int32) rozmiar);
     p1 = 1;
     return p1;
@@ -302,10 +302,10 @@ internal partial class Module1
   static unsafe int pobierz(Dane* @this, Int32* dane)
   {
     int p1;
-    if (1 == @this->dane_sgner)
+    if (1 == @this->zakres_ok)
     {
-      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        dane[@this->ztry] = odczytaj(@this, @this->ztry);
+      for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
+        dane[@this->indeks] = odczytaj(@this, @this->indeks);
       p1 = 1;
     }
     else
@@ -316,11 +316,11 @@ internal partial class Module1
   static unsafe int wstaw(Dane* @this, Int32* dane)
   {
     int z;
-    if (1 == @this->dane_sgner)
+    if (1 == @this->zakres_ok)
     {
-      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
+      for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
       {
-        if (1 != wpisz(@this, dane[@this->ztry], @this->ztry))
+        if (1 != wpisz(@this, dane[@this->indeks], @this->indeks))
           return -2;
       }
       z = 1;
@@ -333,10 +333,10 @@ internal partial class Module1
   static unsafe int kopiuj(Dane* @this, Int32* bufor, Int32* rozmiark)
   {
     int p1 = 0;
-    if (1 == @this->dane_sgner)
+    if (1 == @this->zakres_ok)
     {
-      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        bufor[@this->ztry] = *(vector_op_Subscript((std.vector*) @this, (uint) @this->ztry));
+      for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
+        bufor[@this->indeks] = *(vector_op_Subscript((std.vector*) @this, (uint) @this->indeks));
       *rozmiark = @this->k - @this->p;
       p1 = 1;
     }
@@ -374,10 +374,10 @@ internal partial class Module1
   static unsafe int zeruj(Dane* @this)
   {
     int p1;
-    if (1 == @this->dane_sgner)
+    if (1 == @this->zakres_ok)
     {
-      for (@this->ztry = @this->p; @this->ztry < @this->k; @this->ztry = @this->ztry + 1)
-        wpisz(@this, 0, @this->ztry);
+      for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
+        wpisz(@this, 0, @this->indeks);
       p1 = 1;
     }
     else
@@ -392,7 +392,7 @@ internal partial class Module1
     {
       vector_resize((std.vector*) @this, 0u);
       @this->l_probek = 0L;
-      @this->dane_sgner = 0;
+      @this->zakres_ok = 0;
       p1 = 1;
     }
     else
@@ -513,12 +513,12 @@ internal partial class Module1
     double odchylenie = 0d;
     double oczekiwana = 0d;
     *(wynik) = 0d;
-    for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
-      suma = suma + odczytaj(empir, @this->zakres);
-    for (@this->zakres = 0; @this->zakres < 9; @this->zakres = @this->zakres + 1)
+    for (@this->indeks = 0; @this->indeks < 9; @this->indeks = @this->indeks + 1)
+      suma = suma + odczytaj(empir, @this->indeks);
+    for (@this->indeks = 0; @this->indeks < 9; @this->indeks = @this->indeks + 1)
     {
-      oczekiwana = teoret[@this->zakres] * suma * 1d;
-      odchylenie = (odczytaj(empir, @this->zakres) - oczekiwana * 1d) / oczekiwana * 1d;
+      oczekiwana = teoret[@this->indeks] * suma * 1d;
+      odchylenie = (odczytaj(empir, @this->indeks) - oczekiwana * 1d) / oczekiwana * 1d;
       if (odchylenie < 0d)
         odchylenie = -odchylenie;
       *(wynik) = *(wynik) + odchylenie;
@@ -530,8 +530,8 @@ internal partial class Module1
 
   internal static unsafe int rozklad_benforda(Tester* @this, double* rozklad, int il_cyfr)
   {
-    for (@this->zakres = 1; @this->zakres <= il_cyfr; @this->zakres = @this->zakres + 1)
-      rozklad[@this->zakres - 1] = log10(1d + 1d / @this->zakres * 1d);
+    for (@this->indeks = 1; @this->indeks <= il_cyfr; @this->indeks = @this->indeks + 1)
+      rozklad[@this->indeks - 1] = log10(1d + 1d / @this->indeks * 1d);
     int p1 = 1;
     return p1;
   }
@@ -550,18 +550,18 @@ internal partial class Module1
     int p1;
     if (pomoBufor != null)
     {
-      for (@this->zakres = 0; @this->zakres < ilosc_kat; @this->zakres = @this->zakres + 1)
-        pomoBufor[@this->zakres] = 0;
+      for (@this->indeks = 0; @this->indeks < ilosc_kat; @this->indeks = @this->indeks + 1)
+        pomoBufor[@this->indeks] = 0;
       for (int i = 0; i < liczba_elementow(dane); i++)
       {
-        int ilcyfr = odczytaj(dane, i);
-        if (0 != ilcyfr)
+        int wartosc = odczytaj(dane, i);
+        if (0 != wartosc)
         {
-          if (ilcyfr < 0)
-            ilcyfr = -ilcyfr;
-          while (ilcyfr >= ilosc_kat)
-            ilcyfr = ilcyfr / 10;
-          pomoBufor[ilcyfr - 1] = pomoBufor[ilcyfr - 1] + 1;
+          if (wartosc < 0)
+            wartosc = -wartosc;
+          while (wartosc >= ilosc_kat)
+            wartosc = wartosc / 10;
+          pomoBufor[wartosc - 1] = pomoBufor[wartosc - 1] + 1;
         }
         else
           pomoBufor[ilosc_kat - 1] = pomoBufor[ilosc_kat - 1] + 1;
@@ -657,14 +657,14 @@ internal partial class Module1
     int p1;
     if (interwal > 0 && interwal < zakres && liczba_elementow(wynik) > zakres / interwal)
     {
-      @this->ilcyfr = 0;
-      while (@this->ilcyfr < zakres)
+      @this->poczatek_bloku = 0;
+      while (@this->poczatek_bloku < zakres)
       {
-        for (@this->iterator = @this->ilcyfr; @this->iterator < @this->ilcyfr + interwal && @this->iterator < zakres; @this->iterator = @this->iterator + 1)
+        for (@this->iterator = @this->poczatek_bloku; @this->iterator < @this->poczatek_bloku + interwal && @this->iterator < zakres; @this->iterator = @this->iterator + 1)
           srednia = srednia + odczytaj(dane, @this->iterator);
-        wpisz(wynik, (Int32) srednia, @this->ilcyfr / interwal);
+        wpisz(wynik, (Int32) srednia, @this->poczatek_bloku / interwal);
         srednia = 0d;
-        @this->ilcyfr = @this->ilcyfr + interwal;
+        @this->poczatek_bloku = @this->poczatek_bloku + interwal;
       }
       p1 = 1;
     }
@@ -681,14 +681,14 @@ internal partial class Module1
     if (interwal > 0 && interwal < zakres)
     {
       utworz(wynik, (Int64) (zakres / interwal));
-      for (@this->ilcyfr = 0; @this->ilcyfr < zakres; @this->ilcyfr = @this->ilcyfr + interwal)
+      for (@this->poczatek_bloku = 0; @this->poczatek_bloku < zakres; @this->poczatek_bloku = @this->poczatek_bloku + interwal)
       {
         for (@this->iterator = 0; @this->iterator < interwal; @this->iterator = @this->iterator + 1)
         {
-          double probka = odczytaj(dane, @this->ilcyfr + @this->iterator);
+          double probka = odczytaj(dane, @this->poczatek_bloku + @this->iterator);
           srednia = srednia + probka;
         }
-        wpisz(wynik, (Int32) (srednia / interwal * 1000d), @this->ilcyfr / interwal);
+        wpisz(wynik, (Int32) (srednia / interwal * 1000d), @this->poczatek_bloku / interwal);
         srednia = 0d;
       }
       p1 = 1;

@@ -21,10 +21,10 @@ internal struct Dane
 {
 	internal std.vector wektor;
 	internal long l_probek;
-	internal int ztry;
+	internal int indeks;
 	internal int p;
 	internal int k;
-	internal int dane_sgner;
+	internal int zakres_ok;
 }
 
 /// <summary>
@@ -43,38 +43,38 @@ internal struct Plik
 
 internal struct Tester
 {
-	internal int zakres;
+	internal int indeks;
 }
 
 internal struct Konwerter
 {
-	internal int ilcyfr;
+	internal int poczatek_bloku;
 	internal int iterator;
 }
 
 internal unsafe struct duza_tablica
 {
-	internal _iobuf* taxeta;
+	internal _iobuf* plik;
 	internal double* wybrane_dane;
-	internal sbyte* nazwa_pliku_tymc_tym;
+	internal sbyte* nazwa_pliku_tymczasowego;
 	internal int l_el;
 	internal int wielkosc_bufora;
 }
 
 internal unsafe struct duza_tablicachar
 {
-	internal _iobuf* taxeta;
+	internal _iobuf* plik;
 	internal sbyte* wybrane_dane;
-	internal sbyte* nazwa_pliku_tymc_tym;
+	internal sbyte* nazwa_pliku_tymczasowego;
 	internal int l_el;
 	internal int wielkosc_bufora;
 }
 
 internal unsafe struct duza_tablicashort
 {
-	internal _iobuf* taxeta;
+	internal _iobuf* plik;
 	internal short* wybrane_dane;
-	internal sbyte* nazwa_pliku_tymc_tym;
+	internal sbyte* nazwa_pliku_tymczasowego;
 	internal int l_el;
 	internal int wielkosc_bufora;
 }
