@@ -347,7 +347,7 @@ internal partial class Module1
   {
     int ilosc = liczba_elementow(zrodlo);
     int p1;
-    if (utworz(cel, (Int64) ilosc) > 0)
+    if (utworz(cel, ilosc) > 0)
     {
       ustaw_zakres(cel, 0, ilosc);
       for (int i = 0; i < ilosc; i++)
@@ -477,9 +477,9 @@ internal partial class Module1
         suma = suma + odczytaj(empir, i);
       for (int i = 0; i < il_kat; i++)
       {
-        double oczekiwana = teoret[i] * suma * 1d;
+        double oczekiwana = teoret[i] * suma;
         double roznica = odczytaj(empir, i) - oczekiwana;
-        *(wynik) = *(wynik) + roznica * roznica * 1d / oczekiwana;
+        *(wynik) = *(wynik) + roznica * roznica / oczekiwana;
       }
       p1 = 1;
     }
@@ -496,8 +496,8 @@ internal partial class Module1
     int p1;
     if (suma > 0)
     {
-      double roznica = (double) odczytaj(empir, cyfra - 1) / suma * 1d - teoret[cyfra - 1];
-      double odchstd = teoret[cyfra - 1] * (1d - teoret[cyfra - 1]) / suma * 1d;
+      double roznica = (double) odczytaj(empir, cyfra - 1) / suma - teoret[cyfra - 1];
+      double odchstd = teoret[cyfra - 1] * (1d - teoret[cyfra - 1]) / suma;
       odchstd = sqrt(odchstd);
       *(wynik) = roznica / odchstd;
       p1 = 1;
@@ -517,8 +517,8 @@ internal partial class Module1
       suma = suma + odczytaj(empir, @this->indeks);
     for (@this->indeks = 0; @this->indeks < 9; @this->indeks = @this->indeks + 1)
     {
-      oczekiwana = teoret[@this->indeks] * suma * 1d;
-      odchylenie = (odczytaj(empir, @this->indeks) - oczekiwana * 1d) / oczekiwana * 1d;
+      oczekiwana = teoret[@this->indeks] * suma;
+      odchylenie = (odczytaj(empir, @this->indeks) - oczekiwana) / oczekiwana;
       if (odchylenie < 0d)
         odchylenie = -odchylenie;
       *(wynik) = *(wynik) + odchylenie;
@@ -531,19 +531,17 @@ internal partial class Module1
   internal static unsafe int rozklad_benforda(Tester* @this, double* rozklad, int il_cyfr)
   {
     for (@this->indeks = 1; @this->indeks <= il_cyfr; @this->indeks = @this->indeks + 1)
-      rozklad[@this->indeks - 1] = log10(1d + 1d / @this->indeks * 1d);
+      rozklad[@this->indeks - 1] = log10(1d + 1d / @this->indeks);
     int p1 = 1;
     return p1;
   }
 
   internal static unsafe int licz_pierwsze_cyfry(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
   {
-    double index = pow(10d, ilosc);
-    int ilosc_kat = (Int32) index;
-    int dlugosc = ilosc_kat;
+    int ilosc_kat = (Int32) pow(10d, ilosc);
     Int32 s;
-    if ((UInt32) dlugosc <= 0x3fffffffu)
-      s = dlugosc * 4;
+    if ((UInt32) ilosc_kat <= 0x3fffffffu)
+      s = ilosc_kat * 4;
     else
       s = -1;
     Int32* pomoBufor = (Int32*) @new((uint) s);
@@ -566,7 +564,7 @@ internal partial class Module1
         else
           pomoBufor[ilosc_kat - 1] = pomoBufor[ilosc_kat - 1] + 1;
       }
-      if (utworz(rozklad, (Int64) ilosc_kat) != 0)
+      if (utworz(rozklad, ilosc_kat) != 0)
       {
         int suma = 0;
         for (int iterator = 0; iterator < 9; iterator++)
@@ -595,7 +593,7 @@ internal partial class Module1
       *(srednia) = 0d;
       for (int i = 0; i < zakres; i++)
         *(srednia) = *(srednia) + odczytaj(dane, i);
-      *(srednia) = *(srednia) / zakres * 1d;
+      *(srednia) = *(srednia) / zakres;
       p1 = 1;
     }
     else
@@ -628,9 +626,9 @@ internal partial class Module1
     int p1;
     if (odchstd > 0d)
     {
-      double wspolczynnik = 1d / sqrt(2d * 3.1415926535897931d);
+      double wspolczynnik = 1d / sqrt(2d * Math.PI);
       double wykladnik = -(x * x) / 2d;
-      *(plevel) = wspolczynnik * Math.Pow(2.7182818284590451d, wykladnik);
+      *(plevel) = wspolczynnik * Math.Pow(Math.E, wykladnik);
       p1 = 1;
     }
     else
@@ -680,7 +678,7 @@ internal partial class Module1
     int p1;
     if (interwal > 0 && interwal < zakres)
     {
-      utworz(wynik, (Int64) (zakres / interwal));
+      utworz(wynik, zakres / interwal);
       for (@this->poczatek_bloku = 0; @this->poczatek_bloku < zakres; @this->poczatek_bloku = @this->poczatek_bloku + interwal)
       {
         for (@this->iterator = 0; @this->iterator < interwal; @this->iterator = @this->iterator + 1)
