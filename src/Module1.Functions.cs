@@ -142,8 +142,7 @@ internal partial class Module1
 
   static double sqrtl(double _X)
   {
-    double p1 = crt_sqrt(_X);
-    return p1;
+    return crt_sqrt(_X);
   }
 
   static void init_huge_val()
@@ -153,16 +152,12 @@ internal partial class Module1
 
   static double pow(double _X, int _Y)
   {
-    double p1;
-    p1 = _Pow_int(_X, _Y);
-    return p1;
+    return _Pow_int(_X, _Y);
   }
 
   static double sqrt(double _X)
   {
-    double p1;
-    p1 = sqrtl(_X);
-    return p1;
+    return sqrtl(_X);
   }
 
   static unsafe void bad_weak_ptr_dtor(std.tr1.bad_weak_ptr* @this)
@@ -402,8 +397,7 @@ internal partial class Module1
 
   internal static unsafe int liczba_elementow(Dane* @this)
   {
-    int z = (Int32) @this->l_probek;
-    return z;
+    return (Int32) @this->l_probek;
   }
 
   internal static unsafe Plik* inicjuj(Plik* @this)
@@ -524,16 +518,14 @@ internal partial class Module1
       *(wynik) = *(wynik) + odchylenie;
     }
     *(wynik) = *(wynik) / 9d;
-    int p1 = 1;
-    return p1;
+    return 1;
   }
 
   internal static unsafe int rozklad_benforda(Tester* @this, double* rozklad, int il_cyfr)
   {
     for (@this->indeks = 1; @this->indeks <= il_cyfr; @this->indeks = @this->indeks + 1)
       rozklad[@this->indeks - 1] = log10(1d + 1d / @this->indeks);
-    int p1 = 1;
-    return p1;
+    return 1;
   }
 
   internal static unsafe int licz_pierwsze_cyfry(Tester* @this, int ilosc, Dane* dane, Dane* rozklad)
@@ -644,8 +636,7 @@ internal partial class Module1
       ustaw_zakres(kanaly + kanal, 0, (Int32) (fileinfo->data_len / fileinfo->bytespersample / fileinfo->NumOfChans));
       fileinfo->probe_len = fileinfo->data_len / fileinfo->NumOfChans / fileinfo->bytespersample;
     }
-    int p1 = 1;
-    return p1;
+    return 1;
   }
 
   internal static unsafe int sumuj_bloki(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
@@ -723,19 +714,16 @@ internal partial class Module1
         }
       }
     }
-    int p1 = 1;
-    return p1;
+    return 1;
   }
 
   [STAThread]
   static int Main(string[] args)
   {
-    int p1 = 0;
     Application.EnableVisualStyles();
     Application.SetCompatibleTextRenderingDefault(false);
     Application.Run(new BenfordSoundTester.Form1());
-    p1 = 0;
-    return p1;
+    return 0;
   }
 
   static unsafe void vector_resize(std.vector* @this, uint _Newsize)
@@ -747,8 +735,7 @@ internal partial class Module1
   {
     if (_Pos >= vector_size(@this))
       _invalid_parameter_noinfo();
-    int* p1 = @this->_Myfirst + _Pos;
-    return p1;
+    return @this->_Myfirst + _Pos;
   }
 
   static unsafe void hoy(std.kv* @this)
@@ -758,8 +745,7 @@ internal partial class Module1
 
   static unsafe uint vector_size(std.vector* @this)
   {
-    uint p1 = (uint) (@this->_Mylast - @this->_Myfirst);
-    return p1;
+    return (uint) (@this->_Mylast - @this->_Myfirst);
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -825,8 +811,7 @@ internal partial class Module1
 
   static unsafe uint vector_max_size(std.vector* @this)
   {
-    uint p1 = allocator_max_size(&@this->_Alval);
-    return p1;
+    return allocator_max_size(&@this->_Alval);
   }
 
   static unsafe void vector_Destroy(std.vector* @this, int* _First, int* _Last)
@@ -841,8 +826,7 @@ internal partial class Module1
 
   static unsafe int* allocator_allocate(std.allocator* @this, uint _Count)
   {
-    int* p1 = _Allocate(_Count, null);
-    return p1;
+    return _Allocate(_Count, null);
   }
 
   static unsafe void allocator_deallocate(std.allocator_Aux_cont* @this, std._Aux_cont* _Ptr, uint __unnamed001)
@@ -864,8 +848,7 @@ internal partial class Module1
   static unsafe int* vector_Ufill(std.vector* @this, int* _Ptr, uint _Count, int* _Val)
   {
     _Uninit_fill_n(_Ptr, _Count, _Val, &@this->_Alval);
-    int* p1 = _Ptr + _Count;
-    return p1;
+    return _Ptr + _Count;
   }
 
   static unsafe void vector_resize(std.vector* @this, uint _Newsize, int _Val)
@@ -895,8 +878,7 @@ internal partial class Module1
 
   static unsafe int* _Allocate(uint _Count, int* __unnamed001)
   {
-    int* p1 = (int*) @new(_Count * 4u);
-    return p1;
+    return (int*) @new(_Count * 4u);
   }
 
   static unsafe void _Uninit_fill_n(int* _First, uint _Count, int* _Val, std.allocator* __unnamed003)
@@ -911,8 +893,7 @@ internal partial class Module1
 
   static unsafe uint allocator_max_size(std.allocator* @this)
   {
-    uint p1 = 0x3fffffffu;
-    return p1;
+    return 0x3fffffffu;
   }
 
   static void vector_Xlen()
@@ -932,8 +913,7 @@ internal partial class Module1
 
   internal static unsafe void* @new(uint _Size)
   {
-    void* p1 = (void*) System.Runtime.InteropServices.Marshal.AllocHGlobal((IntPtr) _Size);
-    return p1;
+    return (void*) System.Runtime.InteropServices.Marshal.AllocHGlobal((IntPtr) _Size);
   }
 
   static unsafe void delete(void* @this)
