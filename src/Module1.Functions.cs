@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using BenfordSoundTester;
-using System.IO;
 
 internal partial class Module1
 {

@@ -1,5 +1,3 @@
-using Microsoft.VisualC;
-using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
