@@ -48,7 +48,7 @@ namespace BenfordSoundTester
 			fixed (Plik* plik = &Module1.PlikTestowy)
 			fixed (streaminfo* info = &Module1.fileinfo)
 				wynik = Module1.otworz(plik, path, ref bufor, info);
-			if (wynik == 1 && Module1.fileinfo.NumOfChans > sizeof(lb) / sizeof(Dane))
+			if (wynik == 1 && Module1.fileinfo.NumOfChans > sizeof(Kanaly) / sizeof(Dane))
 				wynik = -5;
 			if (wynik != 1)
 			{
@@ -56,7 +56,7 @@ namespace BenfordSoundTester
 				return;
 			}
 			fixed (Konwerter* konwerter = &Module1.Converti)
-			fixed (lb* kanaly = &Module1.ObservedData)
+			fixed (Kanaly* kanaly = &Module1.ObservedData)
 			fixed (streaminfo* info = &Module1.fileinfo)
 			{
 				Module1.przygotuj_kanaly(konwerter, (Dane*) kanaly, info);
@@ -85,7 +85,7 @@ namespace BenfordSoundTester
 			Module1.b_PartsDivision = checkParts.Checked;
 			Module1.n = (int) numericParts.Value;
 			StringBuilder wyniki = new StringBuilder();
-			fixed (lb* kanaly = &Module1.ObservedData)
+			fixed (Kanaly* kanaly = &Module1.ObservedData)
 			fixed (Konwerter* konwerter = &Module1.Converti)
 			fixed (Dane* przeliczone = &Module1.ConvertedData)
 			fixed (Tester* tester = &Module1.MainTester)

@@ -57,7 +57,7 @@ internal partial class Module1
 	internal static Dane ConvertedData;
 
 	[FixedAddressValueType]
-	internal static lb ObservedData;
+	internal static Kanaly ObservedData;
 
 	[FixedAddressValueType]
 	internal static Plik PlikTestowy;

@@ -30,7 +30,7 @@ internal struct Dane
 /// <summary>
 /// One Dane per channel, one after the other: reached as Dane* kanaly and kanaly + kanal.
 /// </summary>
-internal struct lb
+internal struct Kanaly
 {
 	internal Dane kanal1;
 	internal Dane kanal2;

@@ -80,7 +80,7 @@ public unsafe class ModuleTests : IDisposable
 		Assert.Equal(1, Module1.otworz(Module1.inicjuj(&plik), Zapisz(Wav(probki, 2)), ref bufor, &info));
 		Assert.Equal(new[] { 2, 8000, 16, 3 }, new[] { info.NumOfChans, info.SamplesPerSec, info.bitspersample, info.probe_len });
 		Konwerter konwerter = new Konwerter();
-		lb kanaly = new lb();
+		Kanaly kanaly = new Kanaly();
 		Module1.przygotuj_kanaly(&konwerter, (Dane*) &kanaly, &info);
 		Module1.rozdziel_kanaly(&konwerter, ref bufor, (Dane*) &kanaly, &info);
 		for (int kanal = 0; kanal < 2; kanal++)
