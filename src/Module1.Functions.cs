@@ -93,8 +93,8 @@ internal partial class Module1
 
   static unsafe std._Container_base_aux* _Aux_cont_Getcont(std._Aux_cont* @this)
   {
-    std._Container_base_aux* p1 = @this->_Myptr;
-    return p1;
+    std._Container_base_aux* rezultat = @this->_Myptr;
+    return rezultat;
   }
 
   static unsafe std._Container_base_aux* csv(std._Container_base_aux* p0)
@@ -120,17 +120,17 @@ internal partial class Module1
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
   static unsafe bool _Iterator_base_aux_Same_container(std._Iterator_base_aux* @this, std._Iterator_base_aux* _Other)
   {
-    int p1;
-    p1 = (@this->_Mycont == _Other->_Mycont) ? 1 : 0;
-    return p1 != 0;
+    int rezultat;
+    rezultat = (@this->_Mycont == _Other->_Mycont) ? 1 : 0;
+    return rezultat != 0;
   }
 
   [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
   static unsafe bool _Iterator_base_aux_Has_container(std._Iterator_base_aux* @this)
   {
-    int p1;
-    p1 = (@this->_Mycont != null) ? 1 : 0;
-    return p1 != 0;
+    int rezultat;
+    rezultat = (@this->_Mycont != null) ? 1 : 0;
+    return rezultat != 0;
   }
 
   static void init_infinity()
@@ -241,74 +241,74 @@ internal partial class Module1
 
   static unsafe int ustaw_zakres(Dane* @this, int poczatek, int koniec)
   {
-    int p1;
+    int rezultat;
     if (poczatek >= 0 && koniec >= 0 && poczatek <= koniec && (long) koniec <= @this->l_probek)
     {
       @this->p = poczatek;
       @this->k = koniec;
       @this->zakres_ok = 1;
-      p1 = 1;
+      rezultat = 1;
     }
     else
     {
       @this->zakres_ok = 0;
-      p1 = -1;
+      rezultat = -1;
     }
-    return p1;
+    return rezultat;
   }
 
   internal static unsafe int utworz(Dane* @this, long rozmiar)
   {
-    int p1;
+    int rezultat;
     @this->l_probek = rozmiar;
     vector_resize((std.vector*) @this, (uint) rozmiar);
     for (@this->indeks = 0; @this->indeks < rozmiar; @this->indeks = @this->indeks + 1)
       *(vector_op_Subscript((std.vector*) @this, (uint) @this->indeks)) = 0;
     ustaw_zakres(@this, 0, (Int32) rozmiar);
-    p1 = 1;
-    return p1;
+    rezultat = 1;
+    return rezultat;
   }
 
   internal static unsafe int wpisz(Dane* @this, int atom, long ktory)
   {
-    int p1;
+    int rezultat;
     if (ktory >= 0 && ktory < @this->l_probek)
     {
       *(vector_op_Subscript((std.vector*) @this, (uint) ktory)) = atom;
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int odczytaj(Dane* @this, long ktory)
   {
-    int p1;
+    int rezultat;
     if (ktory >= 0 && ktory < @this->l_probek)
-      p1 = *(vector_op_Subscript((std.vector*) @this, (uint) ktory));
+      rezultat = *(vector_op_Subscript((std.vector*) @this, (uint) ktory));
     else
-      p1 = -1999;
-    return p1;
+      rezultat = -1999;
+    return rezultat;
   }
 
   static unsafe int pobierz(Dane* @this, Int32* dane)
   {
-    int p1;
+    int rezultat;
     if (1 == @this->zakres_ok)
     {
       for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
         dane[@this->indeks] = odczytaj(@this, @this->indeks);
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   static unsafe int wstaw(Dane* @this, Int32* dane)
   {
-    int z;
+    int rezultat;
     if (1 == @this->zakres_ok)
     {
       for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
@@ -316,81 +316,81 @@ internal partial class Module1
         if (1 != wpisz(@this, dane[@this->indeks], @this->indeks))
           return -2;
       }
-      z = 1;
+      rezultat = 1;
     }
     else
-      z = -1;
-    return z;
+      rezultat = -1;
+    return rezultat;
   }
 
   static unsafe int kopiuj(Dane* @this, Int32* bufor, Int32* rozmiark)
   {
-    int p1 = 0;
+    int rezultat = 0;
     if (1 == @this->zakres_ok)
     {
       for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
         bufor[@this->indeks] = *(vector_op_Subscript((std.vector*) @this, (uint) @this->indeks));
       *rozmiark = @this->k - @this->p;
-      p1 = 1;
+      rezultat = 1;
     }
-    return p1;
+    return rezultat;
   }
 
   static unsafe int kopiuj(Dane* @this, Dane* zrodlo, Dane* cel)
   {
     int ilosc = liczba_elementow(zrodlo);
-    int p1;
+    int rezultat;
     if (utworz(cel, ilosc) > 0)
     {
       ustaw_zakres(cel, 0, ilosc);
       for (int i = 0; i < ilosc; i++)
         wpisz(cel, odczytaj(zrodlo, i), i);
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   static unsafe int hnq(Dane* @this)
   {
-    int z = 0;
-    return z;
+    int rezultat = 0;
+    return rezultat;
   }
 
   static unsafe int hnr(Dane* @this)
   {
-    int z = 0;
-    return z;
+    int rezultat = 0;
+    return rezultat;
   }
 
   static unsafe int zeruj(Dane* @this)
   {
-    int p1;
+    int rezultat;
     if (1 == @this->zakres_ok)
     {
       for (@this->indeks = @this->p; @this->indeks < @this->k; @this->indeks = @this->indeks + 1)
         wpisz(@this, 0, @this->indeks);
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int wyczysc(Dane* @this)
   {
-    int p1;
+    int rezultat;
     if (@this->l_probek > 0L)
     {
       vector_resize((std.vector*) @this, 0u);
       @this->l_probek = 0L;
       @this->zakres_ok = 0;
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int liczba_elementow(Dane* @this)
@@ -407,21 +407,21 @@ internal partial class Module1
   internal static unsafe int otworz(Plik* @this, string nazwa, ref byte[] Buffer, streaminfo* fileinfo)
   {
     Buffer = System.IO.File.ReadAllBytes(nazwa);
-    int p1;
+    int rezultat;
     if (Buffer.Length >= 44)
     {
       if (82 != Buffer[0] || 73 != Buffer[1] || 70 != Buffer[2] || 70 != Buffer[3])
-        p1 = -2;
+        rezultat = -2;
       else
       {
         fileinfo->file_len = Buffer[4] + Buffer[5] * 256 + Buffer[6] * 256 * 256 + Buffer[7] * 256 * 256 * 256;
         if (87 != Buffer[8] || 65 != Buffer[9] || 86 != Buffer[10] || 69 != Buffer[11])
-          p1 = -3;
+          rezultat = -3;
         else
         {
           fileinfo->fmt_chunk_len = Buffer[16] + Buffer[17] * 256 + Buffer[18] * 256 * 256 + Buffer[19] * 256 * 256 * 256;
           if (1 != Buffer[20] || 0 != Buffer[21])
-            p1 = -4;
+            rezultat = -4;
           else
           {
             fileinfo->NumOfChans = Buffer[22] + Buffer[23] * 256;
@@ -429,9 +429,9 @@ internal partial class Module1
             fileinfo->blockalign = Buffer[32] + Buffer[33] * 256;
             fileinfo->bitspersample = (ushort) (Buffer[34] + Buffer[35] * 256);
             if (fileinfo->fmt_chunk_len < 16 || fileinfo->fmt_chunk_len > Buffer.Length - 28)
-              p1 = -3;
+              rezultat = -3;
             else if (100 != Buffer[fileinfo->fmt_chunk_len + 20] || 97 != Buffer[fileinfo->fmt_chunk_len + 21] || 116 != Buffer[fileinfo->fmt_chunk_len + 22] || 97 != Buffer[fileinfo->fmt_chunk_len + 23])
-              p1 = -3;
+              rezultat = -3;
             else
             {
               fileinfo->data_len = Buffer[fileinfo->fmt_chunk_len + 24] + Buffer[fileinfo->fmt_chunk_len + 25] * 256 + Buffer[fileinfo->fmt_chunk_len + 26] * 256 * 256 + Buffer[fileinfo->fmt_chunk_len + 27] * 256 * 256 * 256;
@@ -441,12 +441,12 @@ internal partial class Module1
                 fileinfo->data_len = dostepne;
               fileinfo->bytespersample = fileinfo->bitspersample / 8;
               if (fileinfo->NumOfChans <= 0 || fileinfo->bytespersample <= 0)
-                p1 = -4;
+                rezultat = -4;
               else
               {
                 fileinfo->probe_len = fileinfo->data_len / fileinfo->NumOfChans / fileinfo->bytespersample;
                 @this->isplik = 1;
-                p1 = 1;
+                rezultat = 1;
               }
             }
           }
@@ -454,13 +454,13 @@ internal partial class Module1
       }
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int chi_kwadrat(Tester* @this, Dane* empir, double* teoret, int il_kat, double* wynik)
   {
-    int p1;
+    int rezultat;
     if (il_kat > 0)
     {
       double suma = 0d;
@@ -473,11 +473,11 @@ internal partial class Module1
         double roznica = odczytaj(empir, i) - oczekiwana;
         *(wynik) = *(wynik) + roznica * roznica / oczekiwana;
       }
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int test_z(Tester* @this, Dane* empir, double* teoret, int il_kat, int cyfra, double* wynik)
@@ -485,18 +485,18 @@ internal partial class Module1
     int suma = 0;
     for (int i = 0; i < il_kat; i++)
       suma = suma + odczytaj(empir, i);
-    int p1;
+    int rezultat;
     if (suma > 0)
     {
       double roznica = (double) odczytaj(empir, cyfra - 1) / suma - teoret[cyfra - 1];
       double odchstd = teoret[cyfra - 1] * (1d - teoret[cyfra - 1]) / suma;
       odchstd = sqrt(odchstd);
       *(wynik) = roznica / odchstd;
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int mad(Tester* @this, Dane* empir, double* teoret, double* wynik)
@@ -535,7 +535,7 @@ internal partial class Module1
     else
       s = -1;
     Int32* pomoBufor = (Int32*) @new((uint) s);
-    int p1;
+    int rezultat;
     if (pomoBufor != null)
     {
       for (@this->indeks = 0; @this->indeks < ilosc_kat; @this->indeks = @this->indeks + 1)
@@ -563,39 +563,39 @@ internal partial class Module1
           suma = suma + odczytaj(rozklad, iterator);
         }
         wpisz(rozklad, suma, 9L);
-        p1 = 1;
+        rezultat = 1;
       }
       else
-        p1 = -1;
+        rezultat = -1;
       delete(pomoBufor);
     }
     else
-      p1 = -3;
-    return p1;
+      rezultat = -3;
+    return rezultat;
   }
 
   internal static unsafe int oblicz_srednia(Tester* @this, Dane* dane, double* srednia)
   {
     int zakres = liczba_elementow(dane);
-    int p1;
+    int rezultat;
     if (zakres > 0)
     {
       *(srednia) = 0d;
       for (int i = 0; i < zakres; i++)
         *(srednia) = *(srednia) + odczytaj(dane, i);
       *(srednia) = *(srednia) / zakres;
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int oblicz_wariancje(Tester* @this, Dane* dane, double srednia, double* wariancja)
   {
     int zakres = liczba_elementow(dane);
     *(wariancja) = 0d;
-    int p1;
+    int rezultat;
     if (zakres > 0)
     {
       for (int i = 0; i < zakres; i++)
@@ -604,26 +604,26 @@ internal partial class Module1
         *(wariancja) = *(wariancja) + roznica * roznica;
       }
       *(wariancja) = *(wariancja) / zakres;
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int poziom_p(Tester* @this, double x, double srednia, double odchstd, double* plevel)
   {
-    int p1;
+    int rezultat;
     if (odchstd > 0d)
     {
       double wspolczynnik = 1d / sqrt(2d * Math.PI);
       double wykladnik = -(x * x) / 2d;
       *(plevel) = wspolczynnik * Math.Pow(Math.E, wykladnik);
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int przygotuj_kanaly(Konwerter* @this, Dane* kanaly, streaminfo* fileinfo)
@@ -641,7 +641,7 @@ internal partial class Module1
   {
     int zakres = liczba_elementow(dane);
     double srednia = 0d;
-    int p1;
+    int rezultat;
     if (interwal > 0 && interwal < zakres && liczba_elementow(wynik) > zakres / interwal)
     {
       @this->poczatek_bloku = 0;
@@ -653,18 +653,18 @@ internal partial class Module1
         srednia = 0d;
         @this->poczatek_bloku = @this->poczatek_bloku + interwal;
       }
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int usrednij_bloki(Konwerter* @this, Dane* dane, Dane* wynik, int interwal)
   {
     int zakres = liczba_elementow(dane);
     double srednia = 0d;
-    int p1;
+    int rezultat;
     if (interwal > 0 && interwal < zakres)
     {
       utworz(wynik, zakres / interwal);
@@ -678,11 +678,11 @@ internal partial class Module1
         wpisz(wynik, (Int32) (srednia / interwal * 1000d), @this->poczatek_bloku / interwal);
         srednia = 0d;
       }
-      p1 = 1;
+      rezultat = 1;
     }
     else
-      p1 = -1;
-    return p1;
+      rezultat = -1;
+    return rezultat;
   }
 
   internal static unsafe int rozdziel_kanaly(Konwerter* @this, ref byte[] Buffer, Dane* kanaly, streaminfo* fileinfo)
@@ -752,9 +752,9 @@ internal partial class Module1
     @this->_Myfirst = null;
     @this->_Mylast = null;
     @this->_Myend = null;
-    bool p1;
+    bool rezultat;
     if (_Capacity == 0u)
-      p1 = false;
+      rezultat = false;
     else
     {
       if (vector_max_size(@this) < _Capacity)
@@ -765,9 +765,9 @@ internal partial class Module1
         @this->_Mylast = @this->_Myfirst;
         @this->_Myend = @this->_Myfirst + _Capacity;
       }
-      p1 = true;
+      rezultat = true;
     }
-    return p1;
+    return rezultat;
   }
 
   static unsafe void vector_Tidy(std.vector* @this)
@@ -796,15 +796,15 @@ internal partial class Module1
   static unsafe std._Vector_iterator* vector_begin(std.vector* @this, std._Vector_iterator* _Result)
   {
     _Vector_iterator_ctor(_Result, @this->_Myfirst, (std._Container_base_aux*) @this);
-    std._Vector_iterator* p1 = _Result;
-    return p1;
+    std._Vector_iterator* rezultat = _Result;
+    return rezultat;
   }
 
   static unsafe std._Vector_iterator* vector_end(std.vector* @this, std._Vector_iterator* _Result)
   {
     _Vector_iterator_ctor(_Result, @this->_Mylast, (std._Container_base_aux*) @this);
-    std._Vector_iterator* p1 = _Result;
-    return p1;
+    std._Vector_iterator* rezultat = _Result;
+    return rezultat;
   }
 
   static unsafe uint vector_max_size(std.vector* @this)
@@ -834,12 +834,12 @@ internal partial class Module1
 
   static unsafe uint vector_capacity(std.vector* @this)
   {
-    int p1;
+    int rezultat;
     if (@this->_Myfirst == null)
-      p1 = 0;
+      rezultat = 0;
     else
-      p1 = (int) (@this->_Myend - @this->_Myfirst);
-    uint p2 = (uint) p1;
+      rezultat = (int) (@this->_Myend - @this->_Myfirst);
+    uint p2 = (uint) rezultat;
     return p2;
   }
 
@@ -927,13 +927,13 @@ internal partial class Module1
   static double _Pow_int(double _X, int _Y)
   {
     uint wykladnik = (uint) (_Y >= 0 ? _Y : -_Y);
-    double p1 = 1d;
+    double rezultat = 1d;
     for (; wykladnik > 0u; wykladnik >>= 1, _X *= _X)
     {
       if ((wykladnik & 1u) != 0u)
-        p1 = p1 * _X;
+        rezultat = rezultat * _X;
     }
-    return _Y < 0 ? 1d / p1 : p1;
+    return _Y < 0 ? 1d / rezultat : rezultat;
   }
 
   static unsafe void exception_dtor(std.exception* @this)
