@@ -88,7 +88,7 @@ internal partial class Module1
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void rewind(_iobuf* p0);
+	public unsafe static extern void rewind(_iobuf* _File);
 
 	/// <summary>
 	/// Positions are 32-bit ints, so offsets past the int range cannot be expressed. -1 means
@@ -96,31 +96,31 @@ internal partial class Module1
 	/// </summary>
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int ftell(_iobuf* p0);
+	public unsafe static extern int ftell(_iobuf* _File);
 
 	/// <summary>
-	/// Returns the number of whole items read, not bytes. A count below p2 means end of file or an
+	/// Returns the number of whole items read, not bytes. A count below _Count means end of file or an
 	/// error.
 	/// </summary>
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint fread(void* p0, uint p1, uint p2, _iobuf* p3);
+	public unsafe static extern uint fread(void* _DstBuf, uint _ElementSize, uint _Count, _iobuf* _File);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int fseek(_iobuf* p0, int p1, int p2);
+	public unsafe static extern int fseek(_iobuf* _File, int _Offset, int _Origin);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int remove(sbyte* p0);
+	public unsafe static extern int remove(sbyte* _Filename);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int fclose(_iobuf* p0);
+	public unsafe static extern int fclose(_iobuf* _File);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint fwrite(void* p0, uint p1, uint p2, _iobuf* p3);
+	public unsafe static extern uint fwrite(void* _Str, uint _Size, uint _Count, _iobuf* _File);
 
 	/// <summary>
 	/// The FILE pointer returned here may be passed only to this same runtime's fread, fwrite,
@@ -128,15 +128,15 @@ internal partial class Module1
 	/// </summary>
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern _iobuf* fopen(sbyte* p0, sbyte* p1);
+	public unsafe static extern _iobuf* fopen(sbyte* _Filename, sbyte* _Mode);
 
 	[DllImport("MSVCR90.dll", EntryPoint = "sqrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern double crt_sqrt(double p0);
+	public static extern double crt_sqrt(double _X);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern double log10(double p0);
+	public static extern double log10(double _X);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
@@ -148,11 +148,11 @@ internal partial class Module1
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int __crtLCMapStringA(void* p0, uint p1, uint p2, sbyte* p3, int p4, sbyte* p5, int p6, int p7, int p8);
+	public unsafe static extern int __crtLCMapStringA(void* plocinfo, uint Locale, uint dwMapFlags, sbyte* lpSrcStr, int cchSrc, sbyte* lpDestStr, int cchDest, int code_page, int bError);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void* memcpy(void* p0, void* p1, uint p2);
+	public unsafe static extern void* memcpy(void* _Dst, void* _Src, uint _Size);
 
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
