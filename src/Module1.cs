@@ -99,7 +99,7 @@ internal partial class Module1
 	public unsafe static extern int ftell(_iobuf* _File);
 
 	/// <summary>
-	/// Returns the number of whole items read, not bytes. A count below _Count means end of file or an
+	/// Returns the number of whole items read, not bytes. A result below _Count means end of file or an
 	/// error.
 	/// </summary>
 	[DllImport("MSVCR90.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
